@@ -1,0 +1,172 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.GamerServices;
+
+using System;
+
+namespace Obmetra
+{
+    /// <summary>
+    /// Projectile component that moves by a fixed per-frame step and flags itself for removal once
+    /// outside the play area; the owner is expected to remove flagged instances.
+    /// </summary>
+    public class BProjectile : DrawableGameComponent
+    {
+
+        ContentManager _content;
+        public Entity entity;
+        /// <summary>
+        /// Half-extents of the play area centred on the origin; a position on or past either bound
+        /// counts as outside.
+        /// </summary>
+        public float xbounds = 30.0f;
+        public float ybounds = 23.0f;
+        public float xMove;
+        public float yMove;
+        public bool amIGarbage = false;
+        public bool move = false;
+        private float x;
+        private float y;
+        private float z;
+        public float speed = .6f;
+        private Matrix _forksTransform;
+        public int moveCount = 0;
+        private string State ="regular";
+        private int animationTime = 1;
+        private bool reverse = false;
+
+
+        public BProjectile(
+            Game game, ContentManager content,
+            float x_, float y_, float z_, string color)
+            : base(game)
+        {
+            _content = content;
+            x = x_;
+            y = y_;
+            z = z_;
+
+            ModelLoader modelLoader = new ModelLoader("Content/Models/BProjectile/");
+            entity = modelLoader.CreateEntity("BProjectile", _content);
+            
+            // Collision volumes come from the first model container only; the loop breaks after
+            // one pass, and an empty array leaves them unset.
+            foreach (ModelContainer modelContainer in entity.modelContainerArray)
+            {
+                
+                // The box and sphere reflect the bone transforms held at construction time, before
+                // the entity is placed, so they are in model space.
+                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.name);
+                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.name);
+                break;
+            }
+            // The colour picks which model container is drawn, so it must match a container name
+            // known to the entity.
+            State = color;
+        }
+
+        protected override void LoadGraphicsContent(bool loadAllContent)
+        {
+            // Positioning is deferred until graphics content loads, so the entity sits at its
+            // origin until then.
+            entity.set(x, y, z);
+            base.LoadGraphicsContent(loadAllContent);
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            // Movement pauses while the system guide overlay is shown, so projectiles freeze
+            // instead of flying on behind it.
+            if (!Guide.IsVisible)
+            {
+                if (entity.position.X <= -xbounds || entity.position.X >= xbounds ||entity.position.Y <= -ybounds || entity.position.Y >= ybounds)
+                {
+
+                    // Once flagged, the projectile never moves again, since only the else branch
+                    // advances it.
+                    amIGarbage = true;
+                }
+                else
+                {
+                    // Counts frames actually moved, not frames elapsed.
+                    moveCount+=1;
+                    entity.move(xMove, yMove, 0);
+                }
+            }
+
+            base.Update(gameTime);
+        }
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        {
+            var boundingBox = new RGBoundingBox();
+            for (int index = 0; index < Model1.Meshes.Count; index++)
+            {
+                ModelMesh mesh = Model1.Meshes[index];
+                // Assumes every vertex is VertexPositionNormalTexture; another vertex format gives
+                // a wrong element count and misread positions.
+                VertexPositionNormalTexture[] dataL1 = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
+                mesh.VertexBuffer.GetData(dataL1);
+                Vector3[] pointsL1 = new Vector3[dataL1.Length];
+                for (int i = 0; i < pointsL1.Length; i++)
+                {
+                    pointsL1[i] = Vector3.Transform(dataL1[i].Position, BoneTransforms[mesh.ParentBone.Index]);
+                }
+                var bbL1 = new RGBoundingBox().CreateFromPoints(pointsL1);
+                // The first mesh seeds the box and later meshes are merged into it; a model with
+                // no meshes returns a default box.
+                if (index == 0) boundingBox = bbL1;
+                else boundingBox = new RGBoundingBox().CreateMerged(boundingBox, bbL1);
+            }
+            return boundingBox;
+        }
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        {
+            BoundingSphere boundingSphere = new BoundingSphere();
+            for (int index = 0; index < Model1.Meshes.Count; index++)
+            {
+                ModelMesh mesh = Model1.Meshes[index];
+                VertexPositionNormalTexture[] dataL1 = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
+                mesh.VertexBuffer.GetData(dataL1);
+                Vector3[] pointsL1 = new Vector3[dataL1.Length];
+                for (int i = 0; i < pointsL1.Length; i++)
+                {
+                    pointsL1[i] = Vector3.Transform(dataL1[i].Position, BoneTransforms[mesh.ParentBone.Index]);
+                }
+                var bbL1 = BoundingSphere.CreateFromPoints(pointsL1);
+                // A model with no meshes returns a zero-radius sphere at the origin.
+                if (index == 0) boundingSphere = bbL1;
+                else boundingSphere = BoundingSphere.CreateMerged(boundingSphere, bbL1);
+            }
+            return boundingSphere;
+        }
+
+        public override void Draw(GameTime gameTime)
+        {
+            if (!amIGarbage)
+            {
+                Model Model1 = entity.getModelContainer(State).name;
+                Matrix[] BoneTransforms1 = entity.getModelContainer(State).boneTransforms;
+                // The root transform is swapped only long enough to compute absolute bone
+                // transforms, then restored so the shared model is left unchanged.
+                Matrix old = Model1.Root.Transform;
+                Model1.Root.Transform = entity.getModelContainer(State).newTransforms;
+                Model1.CopyAbsoluteBoneTransformsTo(BoneTransforms1);
+                Model1.Root.Transform = old;
+
+                foreach (ModelMesh mesh in Model1.Meshes)
+                {
+                    foreach (BasicEffect effect in mesh.Effects)
+                    {
+                        effect.World = BoneTransforms1[mesh.ParentBone.Index];
+                        effect.View = Camera.ActiveCamera.View;
+                        effect.Projection = Camera.ActiveCamera.Projection;
+                    }
+                    mesh.Draw();
+                }
+
+                base.Draw(gameTime);
+            }
+        }
+    }
+}
