@@ -55,7 +55,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         const int FramesOpen = 120;
 
-        static readonly bool isTrialMode = true;
+        static bool isTrialMode = true;
         static int framesLeftOpen;
 
         public static bool IsTrialMode => isTrialMode;
