@@ -75,10 +75,28 @@ namespace Obmetra.Tests
         /// <summary>From a new game: past the title's guard, pad One claims control and play starts.</summary>
         public void StartPlay()
         {
+            Tick();
             TickUntil(() => Menu.noPlay <= 0, 100, "the title's guard");
             Press(PlayerIndex.One, Buttons.A);
             TickUntil(() => Menu.gameStart, 40, "the fade to play");
         }
+
+        /// <summary>Ticks through the level intro, after which input is taken.</summary>
+        public void SkipIntro()
+        {
+            TickUntil(() => Boss.levelCountDown <= 0, 400, "the end of the level intro");
+        }
+
+        /// <summary>Makes the ship invincible for the rest of the test.</summary>
+        public void Shield()
+        {
+            Player.invincible = true;
+            Player.invincibleCount = 1000000;
+        }
+
+        /// <summary>The small explosions (player hits) or the large ones (boss kills).</summary>
+        public Explosions Explosions(bool large) =>
+            Game.Components.OfType<Explosions>().Single(e => e.explosionRequestList == (large ? Boss.explosionList : Player.explosionList));
 
         public int Count(string line) =>
             Output.Split('\n').Count(l => l.TrimEnd('\r') == line);
