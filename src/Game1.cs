@@ -165,7 +165,7 @@ namespace Obmetra
 
 							string filename = Path.Combine(container.Path, "RadialGunZZ.xml");
 
-							FileStream stream = File.OpenWrite(filename);
+							FileStream stream = File.Create(filename);
 
 
 							// Write the high score.
