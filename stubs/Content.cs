@@ -17,12 +17,7 @@ namespace Microsoft.Xna.Framework.Content
     {
         readonly Dictionary<string, object> loaded = new Dictionary<string, object>();
 
-        public ContentManager(IServiceProvider serviceProvider)
-        {
-            ServiceProvider = serviceProvider;
-        }
-
-        public IServiceProvider ServiceProvider { get; }
+        public ContentManager(IServiceProvider serviceProvider) { }
 
         public T Load<T>(string assetName)
         {

@@ -21,7 +21,6 @@ namespace Microsoft.Xna.Framework
         internal GraphicsDeviceManager graphicsDeviceManager;
         bool started;
         bool exiting;
-        TimeSpan totalGameTime;
 
         public Game()
         {
@@ -73,8 +72,7 @@ namespace Microsoft.Xna.Framework
 
         void RunStep()
         {
-            totalGameTime += Step;
-            GameTime gameTime = new GameTime(Step, totalGameTime);
+            GameTime gameTime = new GameTime(Step);
             Guide.Advance();
             Update(gameTime);
             Draw(gameTime);
@@ -111,14 +109,12 @@ namespace Microsoft.Xna.Framework
 
     public class GameTime
     {
-        public GameTime(TimeSpan elapsedGameTime, TimeSpan totalGameTime)
+        public GameTime(TimeSpan elapsedGameTime)
         {
             ElapsedGameTime = elapsedGameTime;
-            TotalGameTime = totalGameTime;
         }
 
         public TimeSpan ElapsedGameTime { get; }
-        public TimeSpan TotalGameTime { get; }
     }
 
     public class GameWindow
@@ -136,7 +132,7 @@ namespace Microsoft.Xna.Framework
         public object GetService(Type serviceType) => services.TryGetValue(serviceType, out object service) ? service : null;
     }
 
-    public class GameComponent : IDisposable
+    public class GameComponent
     {
         bool initialized;
 
@@ -157,8 +153,6 @@ namespace Microsoft.Xna.Framework
         public virtual void Initialize() { }
 
         public virtual void Update(GameTime gameTime) { }
-
-        public void Dispose() { }
     }
 
     public class DrawableGameComponent : GameComponent

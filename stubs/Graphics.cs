@@ -62,15 +62,15 @@ namespace Microsoft.Xna.Framework.Graphics
         public Blend DestinationBlend { get; set; }
     }
 
-    public enum Blend { One, SourceAlpha, InverseSourceAlpha }
+    public enum Blend { SourceAlpha, InverseSourceAlpha }
 
-    public enum SpriteBlendMode { None, AlphaBlend, Additive }
+    public enum SpriteBlendMode { AlphaBlend, Additive }
 
-    public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
+    public enum SpriteSortMode { Deferred, Immediate, BackToFront }
 
-    public enum SaveStateMode { None, SaveState }
+    public enum SaveStateMode { SaveState }
 
-    public enum SpriteEffects { None, FlipHorizontally, FlipVertically }
+    public enum SpriteEffects { None }
 
     public class Texture2D
     {

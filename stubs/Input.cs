@@ -24,8 +24,6 @@ namespace Microsoft.Xna.Framework.Input
         }
 
         public bool IsKeyDown(Keys key) => down != null && Array.IndexOf(down, key) >= 0;
-
-        public bool IsKeyUp(Keys key) => !IsKeyDown(key);
     }
 
     public static class Keyboard
@@ -98,8 +96,6 @@ namespace Microsoft.Xna.Framework.Input
 
     public struct MouseState
     {
-        public int X { get; }
-        public int Y { get; }
     }
 
     public static class Mouse

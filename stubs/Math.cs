@@ -68,11 +68,7 @@ namespace Microsoft.Xna.Framework
 
         public static Matrix Identity => new Matrix(Num.Matrix4x4.Identity);
 
-        public Vector3 Translation
-        {
-            get => new Vector3(value.Translation);
-            set => this.value.Translation = value.ToNumerics();
-        }
+        public Vector3 Translation => new Vector3(value.Translation);
 
         public static Matrix CreateTranslation(Vector3 position) => new Matrix(Num.Matrix4x4.CreateTranslation(position.ToNumerics()));
         public static Matrix CreateTranslation(float x, float y, float z) => new Matrix(Num.Matrix4x4.CreateTranslation(x, y, z));
@@ -88,9 +84,7 @@ namespace Microsoft.Xna.Framework
 
     public static class MathHelper
     {
-        public const float Pi = MathF.PI;
         public const float TwoPi = MathF.PI * 2;
-        public const float PiOver2 = MathF.PI / 2;
         public const float PiOver4 = MathF.PI / 4;
 
         public static float ToRadians(float degrees) => degrees * (MathF.PI / 180f);

@@ -153,14 +153,14 @@ namespace Obmetra.Tests
 
             Particle first = burst[0];
             Vector2 velocity = first.Velocity;
-            system.Update(new GameTime(TimeSpan.FromSeconds(0.1), TimeSpan.FromSeconds(0.1)));
+            system.Update(new GameTime(TimeSpan.FromSeconds(0.1)));
             Vector2 slowed = velocity + first.Acceleration * 0.1f;
             Assert.Equal(slowed.X, first.Velocity.X, 4);
             Assert.Equal(1 + slowed.X * 0.1f, first.Position.X, 4);
             Assert.Equal(2 + slowed.Y * 0.1f, first.Position.Y, 4);
 
             for (int i = 0; i < 10; i++)
-                system.Update(new GameTime(TimeSpan.FromSeconds(0.1), TimeSpan.FromSeconds(1)));
+                system.Update(new GameTime(TimeSpan.FromSeconds(0.1)));
             Assert.DoesNotContain(system.particles, p => p.Active);
 
             // Freed particles serve later bursts, as many as the room holds.
