@@ -231,7 +231,6 @@ namespace Obmetra.Tests
                 driver.Press(Keys.Right, 47);
 
                 driver.TickUntil(() => player.lives < 3, 120, "the hit");
-                Vector2 where = new Vector2(player.player.position.X, player.player.position.Y);
                 Assert.Equal(2, player.lives);
                 Assert.Equal(new Vector3(0f, -15f, 0f), player.player.position);
                 Assert.True(player.invincible);

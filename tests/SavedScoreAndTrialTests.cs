@@ -199,7 +199,7 @@ namespace Obmetra.Tests
                 try
                 {
                     driver.StartPlay();
-                    driver.TickUntil(() => driver.Boss.levelCountDown <= 0, 310, "the level intro");
+                    driver.SkipIntro();
                     driver.TickUntil(() => driver.Boss.blockPArray.Count > 0, 60, "a block shot");
                     driver.Press(Keys.X);
                     // Without the lined-up blocks the boss turns and fires again.
