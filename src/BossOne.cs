@@ -1345,8 +1345,8 @@ namespace Obmetra
                 #region Boss Shooting
                 // Homing missiles turn toward altposition by at most 2 degrees per frame. A
                 // difference beyond ±300 degrees is treated as a wrap across 0/360 and applied in
-                // full. Like the other shots, they stand still while the Guide is open.
-                for (int z = 0; !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible && z < eMissileArray.Count; z++)
+                // full.
+                for (int z = 0; z < eMissileArray.Count; z++)
                 {
                     #region Triangle Set
                     Triangle tri = new Triangle(new Coordinate(entity.altposition.X, entity.altposition.Y), new Coordinate(entity.altposition.X, -24f), new Coordinate(eMissileArray[z].entity.position.X, eMissileArray[z].entity.position.Y));

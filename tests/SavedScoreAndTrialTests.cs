@@ -193,7 +193,7 @@ namespace Obmetra.Tests
         }
 
         [Fact]
-        public void J21_WhileTheGuideShowsBulletsShotsAndMissilesStandStill()
+        public void J21_WhileTheGuideShowsBulletsPlayerMissilesBossShotsAndBlockShotsStandStill()
         {
             using (GameDriver driver = new GameDriver())
                 try
@@ -205,8 +205,6 @@ namespace Obmetra.Tests
                     // Without the lined-up blocks the boss turns and fires again.
                     foreach (Block block in driver.Boss.blockArray.Where(b => b.animationTime < 27)) block.amIGarbage = true;
                     driver.TickUntil(() => driver.Boss.bProjectileArray.Count > 0, 60, "a boss shot");
-                    string colour = driver.Boss.color == "r" ? "Red" : driver.Boss.color == "g" ? "Green" : "Blue";
-                    driver.Boss.blockArray.First(block => block.color == colour).amIGarbage = true;
                     driver.Press(Keys.Z);
 
                     Guide.ShowMarketplace(PlayerIndex.One);
@@ -214,9 +212,8 @@ namespace Obmetra.Tests
                         .Concat(driver.Player.pMissileList.Select(o => ("missile", o.entity)))
                         .Concat(driver.Boss.bProjectileArray.Select(o => ("boss shot", o.entity)))
                         .Concat(driver.Boss.blockPArray.Select(o => ("block shot", o.entity)))
-                        .Concat(driver.Boss.eMissileArray.Select(o => ("enemy missile", o.entity)))
                         .Select(m => (kind: m.Item1, entity: m.Item2, at: m.Item2.position)).ToList();
-                    Assert.Equal(new[] { "block shot", "boss shot", "bullet", "enemy missile", "missile" },
+                    Assert.Equal(new[] { "block shot", "boss shot", "bullet", "missile" },
                         moving.Select(m => m.kind).Distinct().OrderBy(k => k));
                     driver.Tick(10);
                     Assert.Equal(moving.Select(m => (m.kind, m.at)), moving.Select(m => (m.kind, m.entity.position)));
