@@ -1352,8 +1352,7 @@ namespace Obmetra
                     Triangle tri = new Triangle(new Coordinate(entity.altposition.X, entity.altposition.Y), new Coordinate(entity.altposition.X, -24f), new Coordinate(eMissileArray[z].entity.position.X, eMissileArray[z].entity.position.Y));
                     float AngleA = tri.getAngleA();
                     #endregion
-                    // When AngleA is NaN, the missile moves with the xMove and yMove left from the
-                    // previous calculation.
+                    // When AngleA is 0 or NaN, the missile does not turn.
                     if (AngleA > 0 || AngleA < 0)
                     {
                         if (eMissileArray[z].entity.position.X < entity.altposition.X)
@@ -1378,10 +1377,10 @@ namespace Obmetra
                                 else if (tempvar < 0f) eMissileArray[z].entity.rotate(0f, 0f, -2f);
                             }
                         }
-                        // xMove and yMove are shared fields reused by every missile in turn.
-                        xMove = (float)Math.Sin(MathHelper.ToRadians(eMissileArray[z].entity.rotation.Z)) * eMissileArray[z].speed * -1;
-                        yMove = (float)Math.Cos(MathHelper.ToRadians(eMissileArray[z].entity.rotation.Z)) * eMissileArray[z].speed;
                     }
+                    // xMove and yMove are shared fields reused by every missile in turn.
+                    xMove = (float)Math.Sin(MathHelper.ToRadians(eMissileArray[z].entity.rotation.Z)) * eMissileArray[z].speed * -1;
+                    yMove = (float)Math.Cos(MathHelper.ToRadians(eMissileArray[z].entity.rotation.Z)) * eMissileArray[z].speed;
                     eMissileArray[z].entity.move(xMove, yMove, 0f);
                 }
             #endregion

@@ -132,9 +132,7 @@ namespace Obmetra
 
         public void setR(float x, float y, float z)
         {
-            // Only the old X and Y are removed from the box before the full new x, y and z are
-            // added, so a nonzero z shifts the box in Z on every call.
-            collision.translate(-position.X, -position.Y, 0);
+            collision.translate(-position.X, -position.Y, -position.Z);
 
             position.X = x;
             position.Y = y;
@@ -153,7 +151,7 @@ namespace Obmetra
 
         public void set(float x, float y, float z)
         {
-            collision.translate(-position.X, -position.Y, 0);
+            collision.translate(-position.X, -position.Y, -position.Z);
 
             position.X = x;
             position.Y = y;

@@ -62,8 +62,12 @@ namespace Obmetra
 
 
             // Set graphics before the content loads; the particle systems need this sprite batch
-            // and are added to the game here, so they exist only after loading.
+            // and are added to the game here, so they exist only after loading. Systems from an
+            // earlier load are taken out first.
             spriteBatch = new SpriteBatch(graphics.GraphicsDevice);
+            this.Game.Components.Remove(explosion);
+            this.Game.Components.Remove(smoke);
+            this.Game.Components.Remove(smokePlume);
             
             explosion = new ExplosionParticleSystem(this.Game, 1, spriteBatch, scale);
             this.Game.Components.Add(explosion);

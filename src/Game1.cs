@@ -148,6 +148,7 @@ namespace Obmetra
 				/// </summary>
 				public void SaveScore(IAsyncResult result)
 				{
+					StorageContainer container = null;
 // Get the device selector result.  
 					try
 					{
@@ -160,20 +161,19 @@ namespace Obmetra
 							// Open a storage container.
 							
 							
-							StorageContainer container =
+							container =
 								device.OpenContainer("Radial Gun");
 
 							string filename = Path.Combine(container.Path, "RadialGunZZ.xml");
 
-							FileStream stream = File.Create(filename);
-
-
-							// Write the high score.
-							if(serializer == null)
-								serializer = new XmlSerializer(typeof(int));
-							serializer.Serialize(stream, highScore);
-							stream.Close();
-						
+							using(FileStream stream = File.Create(filename))
+							{
+								// Write the high score.
+								if(serializer == null)
+									serializer = new XmlSerializer(typeof(int));
+								serializer.Serialize(stream, highScore);
+								stream.Close();
+							}
 
 
 							// Dispose the container, to commit changes.
@@ -182,7 +182,8 @@ namespace Obmetra
 					}
 					catch(Exception ex)
 					{
-						
+						if(container!=null)
+							container.Dispose();
 					}
 				}
 
@@ -270,7 +271,7 @@ namespace Obmetra
 				}
 				/// <summary>
 				/// Releases the banks before the engine they were built on; it is called just
-				/// before Exit.
+				/// before Exit and before Initialize builds the sound again.
 				/// </summary>
 				private void disposeOfSound()
 				{
@@ -300,9 +301,11 @@ namespace Obmetra
 
       
 						// Only true on re-runs, so a save starts each time a stage ends or the
-						// player dies, never at first launch.
+						// player dies, never at first launch, and the last run's sound is released
+						// before createSound builds it again.
 						if(alreadyInitialized == true)
 						{
+							disposeOfSound();
 							String nameOfCallback = "GetDevice for Player One";
 							try
 							{
@@ -973,18 +976,18 @@ namespace Obmetra
 									{
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(x,y),null,
-                                                 new Color(256,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(255,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,((float)Window.ClientBounds.Width/(float)lCL.tList[lCL.textureNumber].Width + .1f),SpriteEffects.None,0);
 									}
 									else if(lCL.color.Equals("g"))
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(x,y),null,
-                                                 new Color(0,256,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,255,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,((float)Window.ClientBounds.Width/(float)lCL.tList[lCL.textureNumber].Width +.1f),SpriteEffects.None,0);
 									else
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(x,y),null,
-                                                 new Color(0,0,256,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,0,255,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,((float)Window.ClientBounds.Width/(float)lCL.tList[lCL.textureNumber].Width +.1f),SpriteEffects.None,0);
 							
 								}
@@ -995,18 +998,18 @@ namespace Obmetra
 									{
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(256,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(255,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/700f + .1f),SpriteEffects.None,0);
 									}
 									else if(lCL.color.Equals("g"))
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,256,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,255,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/700f + .1f),SpriteEffects.None,0);
 									else
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,0,256,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,0,255,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/700f + .1f),SpriteEffects.None,0);
 									
 								}
@@ -1017,18 +1020,18 @@ namespace Obmetra
 									{
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(256,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(255,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/1000f),SpriteEffects.None,0);
 									}
 									else if(lCL.color.Equals("g"))
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,256,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,255,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/1000f),SpriteEffects.None,0);
 									else
 										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,0,256,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,0,255,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/1000f),SpriteEffects.None,0);
 									
 								}

@@ -76,21 +76,17 @@ namespace Obmetra
 
                 Vector3 n = p[i];
 
-                for (int j = 0; j < p.Count; j++)
+                for (int j = 0; j < i; j++)
                 {
 
                     Vector3 n1 = p[j];
 
-                    // Any point equal in X and Y to whatever sits first in the list stops its
-                    // inner pass, so the current head is never moved by this step.
-                    if (n.Y == p[0].Y && n.X == p[0].X) break;
-
                     if (!n.Equals(n1))
                     {
 
-                        // Moves a point ahead of the first point with a smaller Y, pushing larger
-                        // Y toward the front. The outcome depends on this move-and-break order, so
-                        // y1 takes p[0].Y and y2 the last Y.
+                        // Moves a point ahead of the first earlier point with a smaller Y, so the
+                        // list ends sorted from the largest Y to the smallest: y1 takes p[0].Y and
+                        // y2 the last Y.
                         if (n.Y > n1.Y)
                         {
 
@@ -114,12 +110,10 @@ namespace Obmetra
 
                 Vector3 n = p[i];
 
-                for (int j = 0; j < p.Count; j++)
+                for (int j = 0; j < i; j++)
                 {
 
                     Vector3 n1 = p[j];
-
-                    if (n.Y == p[0].Y && n.X == p[0].X) break;
 
                     if (!n.Equals(n1))
                     {
@@ -160,8 +154,7 @@ namespace Obmetra
         }
 
         /// <summary>
-        /// Same as the array overload, but it sorts the caller's list in place instead of a copy
-        /// and has no head-point guard in the inner loops.
+        /// Same as the array overload, but it sorts the caller's list in place instead of a copy.
         /// </summary>
         public RGBoundingBox CreateFromPoints(List<Vector3> v_)
         {
@@ -173,7 +166,7 @@ namespace Obmetra
 
                 Vector3 n = p[i];
 
-                for (int j = 0; j < p.Count; j++)
+                for (int j = 0; j < i; j++)
                 {
 
                     Vector3 n1 = p[j];
@@ -204,7 +197,7 @@ namespace Obmetra
 
                 Vector3 n = p[i];
 
-                for (int j = 0; j < p.Count; j++)
+                for (int j = 0; j < i; j++)
                 {
 
                     Vector3 n1 = p[j];

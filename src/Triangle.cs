@@ -217,7 +217,7 @@ namespace Obmetra
 
             return true;
         }
-        //barycentric coordinates
+        //trilinear weights to a point in the vertices' frame, through barycentric coordinates
         public Coordinate toCartesian(float alpha, float beta, float gamma)
         {
             float A = getArea();
@@ -225,18 +225,12 @@ namespace Obmetra
             float bLength = getSideB();
             float cLength = getSideC();
 
-            // s is the inradius (2*area/perimeter), and t scales the weights to trilinear
-            // distances.
-            float s = (2 * A) / (aLength + bLength + cLength);
+            // t scales the weights to trilinear distances; a side's length times the distance to
+            // it is the barycentric weight of the opposite vertex, and those weights sum to 2*area.
             float t = (2 * A) / ((alpha * aLength) + (beta * bLength) + (gamma * cLength));
 
-            // Uses angle C; the result is in a frame tied to the triangle's sides, not the same
-            // frame as the vertices.
-            float cosA = (float)Math.Cos(getAngleC());
-            float sinA = (float)Math.Sin(getAngleC());
-
-            float x = ((((t * beta) - s) + ((t * alpha) - s) * cosA) / sinA);
-            float y = (t * alpha) - s;
+            float x = (t * alpha * aLength * a.getX() + t * beta * bLength * b.getX() + t * gamma * cLength * c.getX()) / (2 * A);
+            float y = (t * alpha * aLength * a.getY() + t * beta * bLength * b.getY() + t * gamma * cLength * c.getY()) / (2 * A);
             return new Coordinate(x, y);
         }
         //return the circumcircle which encloses the triangle's bounds

@@ -47,6 +47,15 @@ namespace Obmetra.Tests
             Near(new Vector3(3.5f, 0, 0), box.D);
             Near(new Vector3(2.5f, 0, 0), box.OA);
             Assert.True(box.rotated);
+
+            // A mesh's points come in any order, and a point may repeat the first one.
+            Assert.Equal(new Vector3(1, 0, 0), new RGBoundingBox().CreateFromPoints(new[] { new Vector3(1, 1, 0), new Vector3(0, 0, 0), new Vector3(1, 1, 0) }).D);
+            RGBoundingBox fromFive = new RGBoundingBox().CreateFromPoints(new[]
+            {
+                new Vector3(1, 3, 0), new Vector3(4, 0, 0), new Vector3(1, 4, 0), new Vector3(3, 4, 0), new Vector3(0, 0, 0)
+            });
+            Assert.Equal(new Vector3(0, 4, 0), fromFive.A);
+            Assert.Equal(new Vector3(4, 0, 0), fromFive.D);
         }
 
         [Fact]
@@ -64,7 +73,7 @@ namespace Obmetra.Tests
         }
 
         [Fact]
-        public void TriangleAnglesFollowTheLawOfCosines()
+        public void TriangleAnglesAndCirclesFollowItsVertices()
         {
             Triangle right = new Triangle(new Coordinate(0, 0), new Coordinate(4, 0), new Coordinate(0, 3));
             Assert.Equal(Math.PI / 2, right.getAngleA(), 4);
@@ -76,6 +85,15 @@ namespace Obmetra.Tests
 
             Triangle degenerate = new Triangle(new Coordinate(1, 1), new Coordinate(1, 1), new Coordinate(0, 3));
             Assert.True(float.IsNaN(degenerate.getAngleA()));
+
+            Triangle placed = new Triangle(new Coordinate(10, 10), new Coordinate(13, 10), new Coordinate(10, 14));
+            Circle incircle = placed.getIncircle(), circumcircle = placed.getCircumcircle();
+            Assert.Equal(11, incircle.center.getX(), 3);
+            Assert.Equal(11, incircle.center.getY(), 3);
+            Assert.Equal(1, incircle.radius, 3);
+            Assert.Equal(11.5, circumcircle.center.getX(), 3);
+            Assert.Equal(12, circumcircle.center.getY(), 3);
+            Assert.Equal(2.5, circumcircle.radius, 3);
         }
 
         [Fact]
@@ -107,7 +125,12 @@ namespace Obmetra.Tests
             Near(new Vector3(0, 1.5f, 0), Vector3.Transform(new Vector3(1.5f, 0, 0), container.newTransforms));
             Near(new Vector3(-0.3f, 1.5f, 0), entity.collision.A);
 
+            entity.set(0, 0, 2);
+            entity.set(0, 0, 2);
+            Assert.Equal(2f, entity.collision.A.Z);
+
             entity.setR(0, -15, 0);
+            Assert.Equal(0f, entity.collision.D.Z);
             Assert.Equal(0f, entity.rotation.Z);
             Assert.Equal(Matrix.CreateTranslation(0, -15, 0).Translation, container.newTransforms.Translation);
             Near(new Vector3(0.3f, -16.5f, 0), entity.collision.D);
