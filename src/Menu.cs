@@ -332,11 +332,11 @@ namespace Obmetra
                     // Scale is width over a constant per resolution minus a small trim. At 1280
                     // wide, 1280/1985 - .05 ≈ 0.59.
                     if (Game.Window.ClientBounds.Height == 480)
-                        spriteBatch.Draw(play, new Vector2(px, py), null, new Color(256, 256, 256, 128), 0, new Vector2(play.Width / 2, play.Height / 2), (Game.Window.ClientBounds.Width / 1024f) - .05f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(play, new Vector2(px, py), null, new Color(255, 255, 255, 128), 0, new Vector2(play.Width / 2, play.Height / 2), (Game.Window.ClientBounds.Width / 1024f) - .05f, SpriteEffects.None, 0);
                     else if (Game.Window.ClientBounds.Height == 720)
-                        spriteBatch.Draw(play, new Vector2(px - 320, py - 120), null, new Color(256, 256, 256, 128), 0, new Vector2(play.Width / 2, play.Height / 2), (Game.Window.ClientBounds.Width / 1985f) - .05f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(play, new Vector2(px - 320, py - 120), null, new Color(255, 255, 255, 128), 0, new Vector2(play.Width / 2, play.Height / 2), (Game.Window.ClientBounds.Width / 1985f) - .05f, SpriteEffects.None, 0);
                     else if (Game.Window.ClientBounds.Height == 1080)
-                        spriteBatch.Draw(play, new Vector2(px - 640, py - 300), null, new Color(256, 256, 256, 128), 0, new Vector2(play.Width / 2, play.Height / 2), (Game.Window.ClientBounds.Width / 2994f) - .05f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(play, new Vector2(px - 640, py - 300), null, new Color(255, 255, 255, 128), 0, new Vector2(play.Width / 2, play.Height / 2), (Game.Window.ClientBounds.Width / 2994f) - .05f, SpriteEffects.None, 0);
                 }
                 else
                 {
@@ -344,11 +344,11 @@ namespace Obmetra
                     py = (Game.Window.ClientBounds.Height) - ((0 + ybounds) / (2 * ybounds) * Game.Window.ClientBounds.Height);
 
                     if(Game.Window.ClientBounds.Height == 480)
-                       spriteBatch.Draw(play2, new Vector2(px,py), null, new Color(256, 256, 256, 128), 0, new Vector2(play2.Width / 2, play2.Height / 2), (Game.Window.ClientBounds.Width / 1024f) - .05f, SpriteEffects.None, 0);
+                       spriteBatch.Draw(play2, new Vector2(px,py), null, new Color(255, 255, 255, 128), 0, new Vector2(play2.Width / 2, play2.Height / 2), (Game.Window.ClientBounds.Width / 1024f) - .05f, SpriteEffects.None, 0);
                     else if (Game.Window.ClientBounds.Height == 720)
-                        spriteBatch.Draw(play2, new Vector2(px - 320, py - 120), null, new Color(256, 256, 256, 128), 0, new Vector2(play2.Width / 2, play2.Height / 2), (Game.Window.ClientBounds.Width / 1985f) - .05f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(play2, new Vector2(px - 320, py - 120), null, new Color(255, 255, 255, 128), 0, new Vector2(play2.Width / 2, play2.Height / 2), (Game.Window.ClientBounds.Width / 1985f) - .05f, SpriteEffects.None, 0);
                     else if (Game.Window.ClientBounds.Height == 1080)
-                        spriteBatch.Draw(play2, new Vector2(px - 640, py - 300), null, new Color(256, 256, 256, 128), 0, new Vector2(play2.Width / 2, play2.Height / 2), (Game.Window.ClientBounds.Width / 2994f) - .05f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(play2, new Vector2(px - 640, py - 300), null, new Color(255, 255, 255, 128), 0, new Vector2(play2.Width / 2, play2.Height / 2), (Game.Window.ClientBounds.Width / 2994f) - .05f, SpriteEffects.None, 0);
                 }
 
                 //Special graphics for High Scores

@@ -755,17 +755,17 @@ namespace Obmetra
 
                 if (base.Game.Window.ClientBounds.Height == 480)
                 {
-                    spriteBatch.Draw(bombText, new Vector2(x, y), null, new Color(256, 256, 256, 128), 0, new Vector2(bombText.Width / 2, bombText.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
+                    spriteBatch.Draw(bombText, new Vector2(x, y), null, new Color(255, 255, 255, 128), 0, new Vector2(bombText.Width / 2, bombText.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
                     p += 2f;
                 }
                 else if (base.Game.Window.ClientBounds.Height == 720)
                 {
-                    spriteBatch.Draw(bombText, new Vector2(x - 45, y - 30), null, new Color(256, 256, 256, 128), 0, new Vector2(bombText.Width / 2, bombText.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
+                    spriteBatch.Draw(bombText, new Vector2(x - 45, y - 30), null, new Color(255, 255, 255, 128), 0, new Vector2(bombText.Width / 2, bombText.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
                     p += 1.25f;
                 }
                 else if (base.Game.Window.ClientBounds.Height == 1080)
                 {
-                    spriteBatch.Draw(bombText, new Vector2(x - 85, y - 70), null, new Color(256, 256, 256, 128), 0, new Vector2(bombText.Width / 2, bombText.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
+                    spriteBatch.Draw(bombText, new Vector2(x - 85, y - 70), null, new Color(255, 255, 255, 128), 0, new Vector2(bombText.Width / 2, bombText.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
                     p += 0.75f;
                 }
             }
@@ -882,17 +882,17 @@ namespace Obmetra
 
                     if (base.Game.Window.ClientBounds.Height == 480)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x, z), null, new Color(256, 256, 256, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
+                        spriteBatch.Draw(bh, new Vector2(x, z), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
                         y += 2f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 720)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 38, z - 40), null, new Color(256, 256, 256, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
+                        spriteBatch.Draw(bh, new Vector2(x - 38, z - 40), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
                         y += 1f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 1080)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 70, z - 100), null, new Color(256, 256, 256, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
+                        spriteBatch.Draw(bh, new Vector2(x - 70, z - 100), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
                         y += 0.5f;
                     }
                     // Each padding zero uses up one of the seven slots, so the real digits fill
@@ -947,17 +947,17 @@ namespace Obmetra
 
                     if (base.Game.Window.ClientBounds.Height == 480)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x, z), null, new Color(256, 256, 256, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
+                        spriteBatch.Draw(bh, new Vector2(x, z), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
                         y += 2f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 720)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 38, z - 40), null, new Color(256, 256, 256, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
+                        spriteBatch.Draw(bh, new Vector2(x - 38, z - 40), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
                         y += 1f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 1080)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 70, z - 100), null, new Color(256, 256, 256, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
+                        spriteBatch.Draw(bh, new Vector2(x - 70, z - 100), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
                         y += 0.5f;
                     }
                     o++;
