@@ -57,8 +57,8 @@ namespace Obmetra
                 
                 // The box and sphere reflect the bone transforms held at construction time, before
                 // the entity is placed, so they are in model space.
-                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.name);
-                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.name);
+                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.model);
+                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.model);
                 break;
             }
             // The colour picks which model container is drawn, so it must match a container name
@@ -145,7 +145,7 @@ namespace Obmetra
         {
             if (!amIGarbage)
             {
-                Model Model1 = entity.getModelContainer(State).name;
+                Model Model1 = entity.getModelContainer(State).model;
                 Matrix[] BoneTransforms1 = entity.getModelContainer(State).boneTransforms;
                 // The root transform is swapped only long enough to compute absolute bone
                 // transforms, then restored so the shared model is left unchanged.

@@ -35,8 +35,8 @@ public class Beffect : DrawableGameComponent{
 		ModelLoader modelLoader = new ModelLoader("Content/Models/Beffect/");
 		entity = modelLoader.CreateEntity("Beffect", _content);
 		foreach (ModelContainer modelContainer in entity.modelContainerArray) {
-			entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.name);
-			entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.name);
+			entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.model);
+			entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.model);
 			// Only the first container sets the collision box and sphere; any other containers are
 			// not measured.
 			break;
@@ -138,7 +138,7 @@ public class Beffect : DrawableGameComponent{
 		if(!amIGarbage){
 			// State holds the colour name from the constructor, so a container with that name must
 			// exist.
-			Model model = entity.getModelContainer(State).name;
+			Model model = entity.getModelContainer(State).model;
 			Matrix[] transforms = entity.getModelContainer(State).boneTransforms;
 			// The root transform is swapped in only to compute absolute bone transforms, then put
 			// back so the shared model is left unchanged for other users.

@@ -101,9 +101,9 @@ namespace Obmetra
 
             foreach (ModelContainer mC in entity.modelContainerArray)
             {
-                entity.collision = GetBoundingBox(ref mC.boneTransforms, mC.name);
-                greyEntity.collision = GetBoundingBox(ref mC.boneTransforms, mC.name);
-                greyLongEntity.collision = GetBoundingBox(ref mC.boneTransforms, mC.name);
+                entity.collision = GetBoundingBox(ref mC.boneTransforms, mC.model);
+                greyEntity.collision = GetBoundingBox(ref mC.boneTransforms, mC.model);
+                greyLongEntity.collision = GetBoundingBox(ref mC.boneTransforms, mC.model);
                 break;
             }
 
@@ -252,18 +252,18 @@ namespace Obmetra
                 {
                     if (isLong)
                     {
-                        theModelAnimated = greyLongEntity.getModelContainer(State).name;
+                        theModelAnimated = greyLongEntity.getModelContainer(State).model;
                         transformsAnimated = greyLongEntity.getModelContainer(State).boneTransforms;
                     }
                     else
                     {
-                        theModelAnimated = greyEntity.getModelContainer(State).name;
+                        theModelAnimated = greyEntity.getModelContainer(State).model;
                         transformsAnimated = greyEntity.getModelContainer(State).boneTransforms;
                     }
                 }
                 else
                 {
-                    theModelAnimated = entity.getModelContainer(State).name;
+                    theModelAnimated = entity.getModelContainer(State).model;
                     transformsAnimated = entity.getModelContainer(State).boneTransforms;
                 }
 

@@ -52,8 +52,8 @@ namespace Obmetra {
       // Only the first model container is measured; the loop breaks after one pass, and an empty
       // array leaves collision and sphereCollision unset.
       foreach (ModelContainer modCont in entity.modelContainerArray) {
-        entity.collision = GetBoundingBox(ref modCont.boneTransforms, modCont.name);
-        entity.sphereCollision = GetBoundingSphere(ref modCont.boneTransforms, modCont.name);
+        entity.collision = GetBoundingBox(ref modCont.boneTransforms, modCont.model);
+        entity.sphereCollision = GetBoundingSphere(ref modCont.boneTransforms, modCont.model);
         break;
       }
 
@@ -81,8 +81,8 @@ namespace Obmetra {
       
 
       foreach (ModelContainer modCont in entity.modelContainerArray) {
-        entity.collision = GetBoundingBox(ref modCont.boneTransforms, modCont.name);
-        entity.sphereCollision = GetBoundingSphere(ref modCont.boneTransforms, modCont.name);
+        entity.collision = GetBoundingBox(ref modCont.boneTransforms, modCont.model);
+        entity.sphereCollision = GetBoundingSphere(ref modCont.boneTransforms, modCont.model);
         break;
       }
 
@@ -185,7 +185,7 @@ namespace Obmetra {
 
     public override void Draw(GameTime gameTime) {
       if (!amIGarbage) {
-        Model appoModel = entity.getModelContainer(State).name;
+        Model appoModel = entity.getModelContainer(State).model;
         Matrix[] appoBones = entity.getModelContainer(State).boneTransforms;
 
         // The root transform is shared by every user of this Model, so it is swapped in only long

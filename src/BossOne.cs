@@ -113,8 +113,8 @@ namespace Obmetra
             {
                 // Both bounds come from that container's boneTransforms as they stand at
                 // construction time.
-                entity.collision = GetBoundingBox(ref mC.boneTransforms, mC.name);
-                entity.sphereCollision = GetBoundingSphere(ref mC.boneTransforms, mC.name);
+                entity.collision = GetBoundingBox(ref mC.boneTransforms, mC.model);
+                entity.sphereCollision = GetBoundingSphere(ref mC.boneTransforms, mC.model);
                 break;
             }
             entity.set(0f, 0f, 0f);
@@ -1540,7 +1540,7 @@ namespace Obmetra
                 {
                     // The dead model is stored under "dead". Live models are stored under State
                     // plus the colour code, for example "lookingr" or "stillb".
-                    Model model = (Model)entity.getModelContainer(State).name;
+                    Model model = (Model)entity.getModelContainer(State).model;
                     Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
                     // The root transform is swapped only to compute absolute bone transforms, then
                     // put back, so the shared Model keeps its own root.
@@ -1563,7 +1563,7 @@ namespace Obmetra
                 }
                 else
                 {
-                    Model model = (Model)entity.getModelContainer(State + color).name;
+                    Model model = (Model)entity.getModelContainer(State + color).model;
                     Matrix[] boneTransforms = entity.getModelContainer(State + color).boneTransforms;
                     Matrix transform = model.Root.Transform;
                     model.Root.Transform = entity.getModelContainer(State + color).newTransforms;

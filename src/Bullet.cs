@@ -61,8 +61,8 @@ namespace Obmetra
             // leaves them unset.
             foreach (ModelContainer modelContainer in entity.modelContainerArray)
             {
-                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.name);
-                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.name);
+                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.model);
+                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.model);
                 break;
             }
         }
@@ -149,7 +149,7 @@ namespace Obmetra
         {
             if (!amIGarbage)
             {
-                Model model = entity.getModelContainer(State).name;
+                Model model = entity.getModelContainer(State).model;
                 Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
                 // The entity's placement is swapped into the root only while the absolute bones
                 // are copied, and the shared model's own root is then restored.

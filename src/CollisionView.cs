@@ -51,8 +51,8 @@ namespace Obmetra
       // Bounds are taken from the first model container only; the break leaves any others out.
       foreach (ModelContainer modelContainer in entity.modelContainerArray)
       {
-        entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.name);
-        entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.name);
+        entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.model);
+        entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.model);
         break;
       }
 
@@ -138,7 +138,7 @@ namespace Obmetra
       if (entity.collisionDetected)
       {
 
-        Model model = entity.getModelContainer(State).name;
+        Model model = entity.getModelContainer(State).model;
         Matrix[] transforms = entity.getModelContainer(State).boneTransforms;
 
         Matrix rootTransform = model.Root.Transform;

@@ -57,8 +57,8 @@ namespace Obmetra
             // Only the first model container is used for collision; the loop ends after one pass.
             foreach (ModelContainer mC in entity.modelContainerArray)
             {
-                entity.collision = GetBoundingBox(ref mC.boneTransforms, mC.name);
-                entity.sphereCollision = GetBoundingSphere(ref mC.boneTransforms, mC.name);
+                entity.collision = GetBoundingBox(ref mC.boneTransforms, mC.model);
+                entity.sphereCollision = GetBoundingSphere(ref mC.boneTransforms, mC.model);
                 break;
             }
 
@@ -159,7 +159,7 @@ namespace Obmetra
 
 
 
-                    Model theModelAnimated = entity.getModelContainer(State).name;
+                    Model theModelAnimated = entity.getModelContainer(State).model;
                     Matrix[] transformsAnimated = entity.getModelContainer(State).boneTransforms;
 
                     Matrix rootBoneTransform = theModelAnimated.Root.Transform;

@@ -15,7 +15,7 @@ namespace Obmetra
 {
     public class ModelContainer
     {
-        public Model name;
+        public Model model;
 
         public Matrix[] boneTransforms;
         public Matrix newTransforms;
@@ -25,12 +25,12 @@ namespace Obmetra
         /// Copies absolute bone transforms into the given array at construction; the array must be
         /// at least as long as the model's bone count.
         /// </summary>
-        public ModelContainer(string _sname, Model _name, Matrix[] _boneTransforms)
+        public ModelContainer(string _sname, Model _model, Matrix[] _boneTransforms)
         {
             sname = _sname;
-            name = _name;
+            model = _model;
             boneTransforms = _boneTransforms;
-            name.CopyAbsoluteBoneTransformsTo(boneTransforms);
+            model.CopyAbsoluteBoneTransformsTo(boneTransforms);
         }
 
     }

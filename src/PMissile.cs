@@ -40,10 +40,10 @@ namespace Obmetra
 
             // Only the first model container is used for the box and sphere; the loop breaks
             // straight away.
-            foreach (ModelContainer model in entity.modelContainerArray)
+            foreach (ModelContainer modelContainer in entity.modelContainerArray)
             {
-                entity.collision = GetBoundingBox(ref model.boneTransforms, model.name);
-                entity.sphereCollision = GetBoundingSphere(ref model.boneTransforms, model.name);
+                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.model);
+                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.model);
                 break;
             }
             entity.set(x, y, z);
@@ -162,7 +162,7 @@ namespace Obmetra
         {
             if (!amIGarbage)
             {
-                Model model = entity.getModelContainer(State).name;
+                Model model = entity.getModelContainer(State).model;
                 Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
                 Matrix originalRoot = model.Root.Transform;
                 // The root is swapped for the entity's transform only while the absolute bone

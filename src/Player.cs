@@ -99,8 +99,8 @@ namespace Obmetra
             // pass.
             foreach (ModelContainer item in m.modelContainerArray)
             {
-                player.collision = GetBoundingBox(ref item.boneTransforms, item.name);
-                player.sphereCollision = GetBoundingSphere(ref item.boneTransforms, item.name);
+                player.collision = GetBoundingBox(ref item.boneTransforms, item.model);
+                player.sphereCollision = GetBoundingSphere(ref item.boneTransforms, item.model);
                 break;
             }
             // Start position: centred horizontally, 15 units below the middle of the field.
@@ -569,7 +569,7 @@ namespace Obmetra
                 // While invincible, the ship is hidden on frames where blink is set.
                 if (!invincible || !blink)
                 {
-                    Model model = player.getModelContainer(playerState).name;
+                    Model model = player.getModelContainer(playerState).model;
 
                     Matrix[] transforms = player.getModelContainer(playerState).boneTransforms;
 

@@ -64,8 +64,8 @@ namespace Obmetra
             // collision volumes. An empty container list leaves them unchanged.
             foreach (ModelContainer modelContainer in entity.modelContainerArray)
             {
-                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.name);
-                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.name);
+                entity.collision = GetBoundingBox(ref modelContainer.boneTransforms, modelContainer.model);
+                entity.sphereCollision = GetBoundingSphere(ref modelContainer.boneTransforms, modelContainer.model);
                 break;
             }
 
@@ -141,7 +141,7 @@ namespace Obmetra
             if (!amIGarbage && !menu.atMenu)
             {
                 
-                Model model = entity.getModelContainer(State).name;
+                Model model = entity.getModelContainer(State).model;
                 Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
                 // The root transform is saved, replaced by the entity's placement while the
                 // absolute bone matrices are copied, and then restored. The shared Model object is
