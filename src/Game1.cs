@@ -38,7 +38,7 @@ namespace Obmetra
 				/// taken from the menu, or from the pad that pressed Back while menuPIN was still
 				/// true.
 				/// </summary>
-				public SignedInGamer PINumber;
+				public SignedInGamer controllingGamer;
 				/// <summary>
 				/// Stays true until the menu reports that its start screen is over; while it is
 				/// true, Back on any of the four pads, or Escape, chooses the controlling player.
@@ -309,9 +309,9 @@ namespace Obmetra
 							String nameOfCallback = "GetDevice for Player One";
 							try
 							{
-								if(PINumber!=null)
+								if(controllingGamer!=null)
 								{
-									Guide.BeginShowStorageDeviceSelector(PINumber.PlayerIndex, SaveScore, nameOfCallback);
+									Guide.BeginShowStorageDeviceSelector(controllingGamer.PlayerIndex, SaveScore, nameOfCallback);
 								}
 							}
 							catch(Exception ex)
@@ -449,7 +449,7 @@ namespace Obmetra
 							{
 								controllingPlayer = menu.controllingPlayer;
 								player.PIN = menu.controllingPlayer;
-								PINumber = menu.PIN;
+								controllingGamer = menu.controllingGamer;
 								
 								menuPIN = menu.justStart;
 							}
@@ -464,16 +464,16 @@ namespace Obmetra
 
 						// Starts loading the saved score as soon as a gamer is known; guests and
 						// an open Guide are retried on later frames.
-						if(alreadyInitialized == false && PINumber!=null)
+						if(alreadyInitialized == false && controllingGamer!=null)
 						{
 							String nameOfCallback = "GetDevice for Player One";
 
 							
-							if(Guide.IsVisible==false && PINumber!=null && PINumber.IsGuest == false)
+							if(Guide.IsVisible==false && controllingGamer!=null && controllingGamer.IsGuest == false)
 							{
 								try
 								{	
-									Guide.BeginShowStorageDeviceSelector(PINumber.PlayerIndex, LoadScore, nameOfCallback);
+									Guide.BeginShowStorageDeviceSelector(controllingGamer.PlayerIndex, LoadScore, nameOfCallback);
 								}
 								catch(Exception ex)
 								{
@@ -557,8 +557,8 @@ namespace Obmetra
 						{
 							// Before selection any pad's Back counts, and the first of pads one to
 							// four that presses it becomes the controller, with its signed-in
-							// gamer, if any, as PINumber. Escape always matches this first branch,
-							// so it selects pad one.
+							// gamer, if any, as controllingGamer. Escape always matches this first
+							// branch, so it selects pad one.
 							if(GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed ||
 								keys.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Escape))
 							{
@@ -567,8 +567,8 @@ namespace Obmetra
 								{
 									if(signedInGamer.PlayerIndex.Equals(controllingPlayer))
 									{
-										PINumber = signedInGamer;
-										menu.PIN = PINumber;
+										controllingGamer = signedInGamer;
+										menu.controllingGamer = controllingGamer;
 										break;
 									}
 								}
@@ -590,8 +590,8 @@ namespace Obmetra
 								{
 									if(signedInGamer.PlayerIndex.Equals(controllingPlayer))
 									{
-										PINumber = signedInGamer;
-										menu.PIN = PINumber;
+										controllingGamer = signedInGamer;
+										menu.controllingGamer = controllingGamer;
 										break;
 									}
 								}
@@ -613,8 +613,8 @@ namespace Obmetra
 								{
 									if(signedInGamer.PlayerIndex.Equals(controllingPlayer))
 									{
-										PINumber = signedInGamer;
-										menu.PIN = PINumber;
+										controllingGamer = signedInGamer;
+										menu.controllingGamer = controllingGamer;
 										break;
 									}
 								}
@@ -636,8 +636,8 @@ namespace Obmetra
 								{
 									if(signedInGamer.PlayerIndex.Equals(controllingPlayer))
 									{
-										PINumber = signedInGamer;
-										menu.PIN = PINumber;
+										controllingGamer = signedInGamer;
+										menu.controllingGamer = controllingGamer;
 										break;
 									}
 								}
@@ -658,13 +658,13 @@ namespace Obmetra
 						{
 							// The marketplace is offered only before any Guide frame has been
 							// counted, and only to a gamer in trial mode who is signed in to Live.
-							if(stillTrialCount < 1 && Guide.IsTrialMode && PINumber!=null && PINumber.IsSignedInToLive==true)
+							if(stillTrialCount < 1 && Guide.IsTrialMode && controllingGamer!=null && controllingGamer.IsSignedInToLive==true)
 							{	
 								try
 								{
 								
 	
-									Guide.ShowMarketplace(PINumber.PlayerIndex);
+									Guide.ShowMarketplace(controllingGamer.PlayerIndex);
 							
 								}
 								catch(Exception ex)
@@ -806,8 +806,8 @@ namespace Obmetra
 										{
 											// Opens the marketplace only on the first pass, before
 											// any Guide frame has been counted.
-											if(stillTrialCount < 1 && PINumber.IsSignedInToLive == true)
-												Guide.ShowMarketplace(PINumber.PlayerIndex);
+											if(stillTrialCount < 1 && controllingGamer.IsSignedInToLive == true)
+												Guide.ShowMarketplace(controllingGamer.PlayerIndex);
 											
 										}
 										catch(Exception ex)
@@ -823,7 +823,7 @@ namespace Obmetra
 											// exits on the next frame; otherwise trialCountDown is
 											// decremented. The catch makes the same choice without
 											// the Live test.
-											if(PINumber.IsSignedInToLive == true || player.trialCountDown <=0)
+											if(controllingGamer.IsSignedInToLive == true || player.trialCountDown <=0)
 											{
 												player.trialCountDown-=1;
 											}

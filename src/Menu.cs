@@ -46,7 +46,7 @@ namespace Obmetra
         public bool justStart = true;
         public float xbounds = 30f;                                   //max x bounds
         public float ybounds = 23f;
-        public SignedInGamer PIN = null;
+        public SignedInGamer controllingGamer = null;
         public bool atMenu = true;
         public bool gameStart = false;
         public bool canPlay = true;
@@ -217,13 +217,13 @@ namespace Obmetra
                     if (GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Pressed || GamePad.GetState(PlayerIndex.One).Buttons.B == ButtonState.Pressed)
                     {
                         controllingPlayer = PlayerIndex.One;
-                        // PIN stays null when no signed-in gamer uses this pad; code that reads
-                        // PIN has to allow for that.
+                        // controllingGamer stays null when no signed-in gamer uses this pad;
+                        // code that reads it has to allow for that.
                         foreach (SignedInGamer gamer in Gamer.SignedInGamers)
                         {
                             if (gamer.PlayerIndex.Equals(controllingPlayer))
                             {
-                                PIN = gamer;
+                                controllingGamer = gamer;
                                 break;
                             }
                         }
@@ -239,7 +239,7 @@ namespace Obmetra
                         {
                             if (gamer.PlayerIndex.Equals(controllingPlayer))
                             {
-                                PIN = gamer;
+                                controllingGamer = gamer;
                                 break;
                             }
                         }
@@ -253,7 +253,7 @@ namespace Obmetra
                         {
                             if (gamer.PlayerIndex.Equals(controllingPlayer))
                             {
-                                PIN = gamer;
+                                controllingGamer = gamer;
                                 break;
                             }
                         }
@@ -267,7 +267,7 @@ namespace Obmetra
                         {
                             if (gamer.PlayerIndex.Equals(controllingPlayer))
                             {
-                                PIN = gamer;
+                                controllingGamer = gamer;
                                 break;
                             }
                         }
