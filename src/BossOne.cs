@@ -96,7 +96,7 @@ namespace Obmetra
         #region SpriteBatch
         public SpriteBatch spriteBatch;
         #endregion
-        public float tempvar = 0f;
+        public float turnDegrees = 0f;
 
         private Matrix _forksTransform;
         #endregion
@@ -1174,8 +1174,8 @@ namespace Obmetra
                                 // rotate adds a delta, so target minus current rotation snaps the
                                 // boss to the target in one step. On this side the angle is
                                 // negated to turn the other way.
-                                tempvar = -MathHelper.ToDegrees(AngleA) - entity.rotation.Z;
-                                entity.rotate(0f, 0f, tempvar);
+                                turnDegrees = -MathHelper.ToDegrees(AngleA) - entity.rotation.Z;
+                                entity.rotate(0f, 0f, turnDegrees);
                             }
                             else if (entity.position.X >= entity.altposition.X)
                             {
@@ -1184,8 +1184,8 @@ namespace Obmetra
                                 }
                                 else
                                 {
-                                    tempvar = MathHelper.ToDegrees(AngleA) - entity.rotation.Z;
-                                    entity.rotate(0f, 0f, tempvar);
+                                    turnDegrees = MathHelper.ToDegrees(AngleA) - entity.rotation.Z;
+                                    entity.rotate(0f, 0f, turnDegrees);
                                 }
                             }
                             #region Shooting
@@ -1357,11 +1357,11 @@ namespace Obmetra
                     {
                         if (eMissileArray[z].entity.position.X < entity.altposition.X)
                         {
-                            tempvar = -MathHelper.ToDegrees(AngleA) - eMissileArray[z].entity.rotation.Z;
-                            if (tempvar > 300f || tempvar < -300f)
-                                eMissileArray[z].entity.rotate(0f, 0f, tempvar);
-                            else if (tempvar > 0f) eMissileArray[z].entity.rotate(0f, 0f, 2f);
-                            else if (tempvar < 0f) eMissileArray[z].entity.rotate(0f, 0f, -2f);
+                            turnDegrees = -MathHelper.ToDegrees(AngleA) - eMissileArray[z].entity.rotation.Z;
+                            if (turnDegrees > 300f || turnDegrees < -300f)
+                                eMissileArray[z].entity.rotate(0f, 0f, turnDegrees);
+                            else if (turnDegrees > 0f) eMissileArray[z].entity.rotate(0f, 0f, 2f);
+                            else if (turnDegrees < 0f) eMissileArray[z].entity.rotate(0f, 0f, -2f);
                         }
                         else if (eMissileArray[z].entity.position.X > entity.altposition.X)
                         {
@@ -1370,11 +1370,11 @@ namespace Obmetra
                             }
                             else
                             {
-                                tempvar = MathHelper.ToDegrees(AngleA) - eMissileArray[z].entity.rotation.Z;
-                                if (tempvar > 300f || tempvar < -300f)
-                                    eMissileArray[z].entity.rotate(0f, 0f, tempvar);
-                                else if (tempvar > 0f) eMissileArray[z].entity.rotate(0f, 0f, 2f);
-                                else if (tempvar < 0f) eMissileArray[z].entity.rotate(0f, 0f, -2f);
+                                turnDegrees = MathHelper.ToDegrees(AngleA) - eMissileArray[z].entity.rotation.Z;
+                                if (turnDegrees > 300f || turnDegrees < -300f)
+                                    eMissileArray[z].entity.rotate(0f, 0f, turnDegrees);
+                                else if (turnDegrees > 0f) eMissileArray[z].entity.rotate(0f, 0f, 2f);
+                                else if (turnDegrees < 0f) eMissileArray[z].entity.rotate(0f, 0f, -2f);
                             }
                         }
                     }

@@ -19,7 +19,7 @@ namespace Obmetra
         public float xbounds = 30;
         public float ybounds = 23;
         public bool amIGarbage = false;
-        private float tempvar;
+        private float turnDegrees;
         public float xMove;
         public float yMove;
         public bool move = false;
@@ -70,15 +70,15 @@ namespace Obmetra
                     if (entity.position.X <= 0)
                     {
                         // Left of x = 0 the angle is mirrored, because getAngleA gives no side.
-                        tempvar = -MathHelper.ToDegrees(angle) - entity.rotation.Z;
+                        turnDegrees = -MathHelper.ToDegrees(angle) - entity.rotation.Z;
 
                         // Errors over 100 degrees snap straight to the target. Smaller errors turn
                         // 2 degrees a frame, e.g. an error of 30 takes 15 frames.
-                        if (tempvar > 100 || tempvar < -100)
-                            entity.rotate(0, 0, tempvar);
-                        else if (tempvar > 0)
+                        if (turnDegrees > 100 || turnDegrees < -100)
+                            entity.rotate(0, 0, turnDegrees);
+                        else if (turnDegrees > 0)
                             entity.rotate(0, 0, 2);
-                        else if (tempvar < 0)
+                        else if (turnDegrees < 0)
                             entity.rotate(0, 0, -2);
                         // Heading 0 moves along +Y. Positive Z rotation leans toward -X, and speed
                         // sets the step length per frame.
@@ -89,12 +89,12 @@ namespace Obmetra
                     {
                         if (MathHelper.ToDegrees(angle) != entity.rotation.Z)
                         {
-                            tempvar = MathHelper.ToDegrees(angle) - entity.rotation.Z;
-                            if (tempvar > 100 || tempvar < -100)
-                                entity.rotate(0, 0, tempvar);
-                            else if (tempvar > 0)
+                            turnDegrees = MathHelper.ToDegrees(angle) - entity.rotation.Z;
+                            if (turnDegrees > 100 || turnDegrees < -100)
+                                entity.rotate(0, 0, turnDegrees);
+                            else if (turnDegrees > 0)
                                 entity.rotate(0, 0, 2);
-                            else if (tempvar < 0)
+                            else if (turnDegrees < 0)
                                 entity.rotate(0, 0, -2);
                         }
                         xMove = (float)Math.Sin(MathHelper.ToRadians(entity.rotation.Z)) * speed * -1;
