@@ -97,46 +97,46 @@ namespace Obmetra
 
             base.Update(gameTime);
         }
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
         {
             var boundingBox = new RGBoundingBox();
-            for (int index = 0; index < Model1.Meshes.Count; index++)
+            for (int index = 0; index < model.Meshes.Count; index++)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 // Assumes every vertex is VertexPositionNormalTexture; another vertex format gives
                 // a wrong element count and misread positions.
-                VertexPositionNormalTexture[] dataL1 = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
-                mesh.VertexBuffer.GetData(dataL1);
-                Vector3[] pointsL1 = new Vector3[dataL1.Length];
-                for (int i = 0; i < pointsL1.Length; i++)
+                VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
+                mesh.VertexBuffer.GetData(vertexData);
+                Vector3[] points = new Vector3[vertexData.Length];
+                for (int i = 0; i < points.Length; i++)
                 {
-                    pointsL1[i] = Vector3.Transform(dataL1[i].Position, BoneTransforms[mesh.ParentBone.Index]);
+                    points[i] = Vector3.Transform(vertexData[i].Position, BoneTransforms[mesh.ParentBone.Index]);
                 }
-                var bbL1 = new RGBoundingBox().CreateFromPoints(pointsL1);
+                var partBox = new RGBoundingBox().CreateFromPoints(points);
                 // The first mesh seeds the box and later meshes are merged into it; a model with
                 // no meshes returns a default box.
-                if (index == 0) boundingBox = bbL1;
-                else boundingBox = new RGBoundingBox().CreateMerged(boundingBox, bbL1);
+                if (index == 0) boundingBox = partBox;
+                else boundingBox = new RGBoundingBox().CreateMerged(boundingBox, partBox);
             }
             return boundingBox;
         }
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere boundingSphere = new BoundingSphere();
-            for (int index = 0; index < Model1.Meshes.Count; index++)
+            for (int index = 0; index < model.Meshes.Count; index++)
             {
-                ModelMesh mesh = Model1.Meshes[index];
-                VertexPositionNormalTexture[] dataL1 = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
-                mesh.VertexBuffer.GetData(dataL1);
-                Vector3[] pointsL1 = new Vector3[dataL1.Length];
-                for (int i = 0; i < pointsL1.Length; i++)
+                ModelMesh mesh = model.Meshes[index];
+                VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
+                mesh.VertexBuffer.GetData(vertexData);
+                Vector3[] points = new Vector3[vertexData.Length];
+                for (int i = 0; i < points.Length; i++)
                 {
-                    pointsL1[i] = Vector3.Transform(dataL1[i].Position, BoneTransforms[mesh.ParentBone.Index]);
+                    points[i] = Vector3.Transform(vertexData[i].Position, BoneTransforms[mesh.ParentBone.Index]);
                 }
-                var bbL1 = BoundingSphere.CreateFromPoints(pointsL1);
+                var partSphere = BoundingSphere.CreateFromPoints(points);
                 // A model with no meshes returns a zero-radius sphere at the origin.
-                if (index == 0) boundingSphere = bbL1;
-                else boundingSphere = BoundingSphere.CreateMerged(boundingSphere, bbL1);
+                if (index == 0) boundingSphere = partSphere;
+                else boundingSphere = BoundingSphere.CreateMerged(boundingSphere, partSphere);
             }
             return boundingSphere;
         }
@@ -145,20 +145,20 @@ namespace Obmetra
         {
             if (!amIGarbage)
             {
-                Model Model1 = entity.getModelContainer(State).model;
-                Matrix[] BoneTransforms1 = entity.getModelContainer(State).boneTransforms;
+                Model model = entity.getModelContainer(State).model;
+                Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
                 // The root transform is swapped only long enough to compute absolute bone
                 // transforms, then restored so the shared model is left unchanged.
-                Matrix old = Model1.Root.Transform;
-                Model1.Root.Transform = entity.getModelContainer(State).newTransforms;
-                Model1.CopyAbsoluteBoneTransformsTo(BoneTransforms1);
-                Model1.Root.Transform = old;
+                Matrix savedRootTransform = model.Root.Transform;
+                model.Root.Transform = entity.getModelContainer(State).newTransforms;
+                model.CopyAbsoluteBoneTransformsTo(boneTransforms);
+                model.Root.Transform = savedRootTransform;
 
-                foreach (ModelMesh mesh in Model1.Meshes)
+                foreach (ModelMesh mesh in model.Meshes)
                 {
                     foreach (BasicEffect effect in mesh.Effects)
                     {
-                        effect.World = BoneTransforms1[mesh.ParentBone.Index];
+                        effect.World = boneTransforms[mesh.ParentBone.Index];
                         effect.View = Camera.ActiveCamera.View;
                         effect.Projection = Camera.ActiveCamera.Projection;
                     }

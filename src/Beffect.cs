@@ -63,15 +63,15 @@ public class Beffect : DrawableGameComponent{
 
 		base.Update(gameTime);
 	}
-	public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+	public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
     {
         RGBoundingBox B = new RGBoundingBox();
 
         //For each mesh of the model
-        for (int i = 0; i < Model1.Meshes.Count; i++)
+        for (int i = 0; i < model.Meshes.Count; i++)
         {
 
-            ModelMesh mesh = Model1.Meshes[i];
+            ModelMesh mesh = model.Meshes[i];
 
             VertexPositionNormalTexture[] meshVertices =
                 new VertexPositionNormalTexture[
@@ -99,15 +99,15 @@ public class Beffect : DrawableGameComponent{
 		}
 		return B;
 	}
-	public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+	public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
     {
         BoundingSphere B = new BoundingSphere();
 
         //For each mesh of the model
-        for (int i = 0; i < Model1.Meshes.Count; i++)
+        for (int i = 0; i < model.Meshes.Count; i++)
         {
 
-            ModelMesh mesh = Model1.Meshes[i];
+            ModelMesh mesh = model.Meshes[i];
 
             VertexPositionNormalTexture[] meshVertices =
                 new VertexPositionNormalTexture[

@@ -186,13 +186,13 @@ namespace Obmetra
         /// Merges the boxes of every mesh, with vertices moved by each mesh's parent bone; an empty
         /// model returns the default box.
         /// </summary>
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
         {
             RGBoundingBox outBox = new RGBoundingBox();
 
-            for (int index = 0; index < Model1.Meshes.Count; index++)
+            for (int index = 0; index < model.Meshes.Count; index++)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 // Vertex count is taken from the buffer size, so this assumes the buffer holds
                 // only VertexPositionNormalTexture vertices.
                 VertexPositionNormalTexture[] modelVertices = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
@@ -218,13 +218,13 @@ namespace Obmetra
         /// <summary>
         /// Same as GetBoundingBox but merges spheres; an empty model returns the default sphere.
         /// </summary>
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere outSphere = new BoundingSphere();
 
-            for (int index = 0; index < Model1.Meshes.Count; index++)
+            for (int index = 0; index < model.Meshes.Count; index++)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 VertexPositionNormalTexture[] modelVertices = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData(modelVertices);
 
@@ -233,11 +233,11 @@ namespace Obmetra
                 {
                     worldSpaceVertices[i] = Vector3.Transform(modelVertices[i].Position, BoneTransforms[mesh.ParentBone.Index]);
                 }
-                BoundingSphere outOFHERE = BoundingSphere.CreateFromPoints(worldSpaceVertices);
+                BoundingSphere partSphere = BoundingSphere.CreateFromPoints(worldSpaceVertices);
                 if (index == 0)
-                    outSphere = outOFHERE;
+                    outSphere = partSphere;
                 else
-                    outSphere = BoundingSphere.CreateMerged(outSphere, outOFHERE);
+                    outSphere = BoundingSphere.CreateMerged(outSphere, partSphere);
             }
             return outSphere;
         }

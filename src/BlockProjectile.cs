@@ -119,13 +119,13 @@ namespace Obmetra {
       base.Update(gameTime);
     }
 
-    public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1) {
+    public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model) {
       RGBoundingBox bb = new RGBoundingBox();
 
-      for (int index = 0; index < Model1.Meshes.Count; index++) {
+      for (int index = 0; index < model.Meshes.Count; index++) {
         RGBoundingBox box;
 
-        ModelMesh mesh = Model1.Meshes[index];
+        ModelMesh mesh = model.Meshes[index];
 
         // The element count assumes the buffer holds only VertexPositionNormalTexture vertices; a
         // different vertex layout would read the wrong positions.
@@ -153,13 +153,13 @@ namespace Obmetra {
       return bb;
     }
 
-    public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1) {
+    public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model) {
       BoundingSphere bs = new BoundingSphere();
 
-      for (int index = 0; index < Model1.Meshes.Count; index++) {
+      for (int index = 0; index < model.Meshes.Count; index++) {
         BoundingSphere sphere;
 
-        ModelMesh mesh = Model1.Meshes[index];
+        ModelMesh mesh = model.Meshes[index];
 
         VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
         mesh.VertexBuffer.GetData(vertexData);
@@ -185,21 +185,21 @@ namespace Obmetra {
 
     public override void Draw(GameTime gameTime) {
       if (!amIGarbage) {
-        Model appoModel = entity.getModelContainer(State).model;
-        Matrix[] appoBones = entity.getModelContainer(State).boneTransforms;
+        Model model = entity.getModelContainer(State).model;
+        Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
 
         // The root transform is shared by every user of this Model, so it is swapped in only long
         // enough to compute bones and then restored.
-        Matrix oldRotate = appoModel.Root.Transform;
+        Matrix savedRootTransform = model.Root.Transform;
 
-        appoModel.Root.Transform = entity.getModelContainer(State).newTransforms;
-        appoModel.CopyAbsoluteBoneTransformsTo(appoBones);
+        model.Root.Transform = entity.getModelContainer(State).newTransforms;
+        model.CopyAbsoluteBoneTransformsTo(boneTransforms);
 
-        appoModel.Root.Transform = oldRotate;
+        model.Root.Transform = savedRootTransform;
 
-        foreach (ModelMesh mesh in appoModel.Meshes) {
+        foreach (ModelMesh mesh in model.Meshes) {
           foreach (BasicEffect eff in mesh.Effects) {
-            eff.World = appoBones[mesh.ParentBone.Index];
+            eff.World = boneTransforms[mesh.ParentBone.Index];
             eff.View = Camera.ActiveCamera.View;
             eff.Projection = Camera.ActiveCamera.Projection;
           }

@@ -1480,18 +1480,18 @@ namespace Obmetra
         /// count is buffer bytes divided by the VertexPositionNormalTexture stride, so the mesh is
         /// read as that vertex layout. A model with no meshes returns a default box.
         /// </summary>
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
         {
             RGBoundingBox combined = new RGBoundingBox();
-            for (int index = 0; index < Model1.Meshes.Count; ++index)
+            for (int index = 0; index < model.Meshes.Count; ++index)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[(int)mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(vertexData);
-                Vector3[] position = new Vector3[vertexData.Length];
-                for (int matrixIndex = 0; matrixIndex < position.Length; ++matrixIndex)
-                    position[matrixIndex] = Vector3.Transform(vertexData[matrixIndex].Position, BoneTransforms[mesh.ParentBone.Index]);
-                RGBoundingBox partBox = new RGBoundingBox().CreateFromPoints(position);
+                Vector3[] positions = new Vector3[vertexData.Length];
+                for (int vertexIndex = 0; vertexIndex < positions.Length; ++vertexIndex)
+                    positions[vertexIndex] = Vector3.Transform(vertexData[vertexIndex].Position, BoneTransforms[mesh.ParentBone.Index]);
+                RGBoundingBox partBox = new RGBoundingBox().CreateFromPoints(positions);
                 if (index == 0)
                     combined = partBox;
                 else
@@ -1505,22 +1505,22 @@ namespace Obmetra
         /// Same approach as GetBoundingBox, but merging spheres. A model with no meshes returns a
         /// default sphere.
         /// </summary>
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere combined = new BoundingSphere();
-            for (int index = 0; index < Model1.Meshes.Count; ++index)
+            for (int index = 0; index < model.Meshes.Count; ++index)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[(int)mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(vertexData);
-                Vector3[] position = new Vector3[vertexData.Length];
-                for (int matrixIndex = 0; matrixIndex < position.Length; ++matrixIndex)
-                    position[matrixIndex] = Vector3.Transform(vertexData[matrixIndex].Position, BoneTransforms[mesh.ParentBone.Index]);
-                BoundingSphere partBox = BoundingSphere.CreateFromPoints(position);
+                Vector3[] positions = new Vector3[vertexData.Length];
+                for (int vertexIndex = 0; vertexIndex < positions.Length; ++vertexIndex)
+                    positions[vertexIndex] = Vector3.Transform(vertexData[vertexIndex].Position, BoneTransforms[mesh.ParentBone.Index]);
+                BoundingSphere partSphere = BoundingSphere.CreateFromPoints(positions);
                 if (index == 0)
-                    combined = partBox;
+                    combined = partSphere;
                 else
-                    combined = BoundingSphere.CreateMerged(combined, partBox);
+                    combined = BoundingSphere.CreateMerged(combined, partSphere);
             }
             return combined;
         }

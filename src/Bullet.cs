@@ -99,12 +99,12 @@ namespace Obmetra
         }
 
         //Calculate the BoundingBox from the vertex data and transform to new parent space
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms,Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms,Model model)
         {
             RGBoundingBox bounds = new RGBoundingBox();
-            for (int i = 0; i < Model1.Meshes.Count; i++)
+            for (int i = 0; i < model.Meshes.Count; i++)
             {       //Process Meshes One at a time into array
-                ModelMesh Mesh = Model1.Meshes[i];
+                ModelMesh Mesh = model.Meshes[i];
                 // The vertex count is the buffer size divided by the 32-byte vertex size. For
                 // example, 3200 bytes gives 100 positions, each transformed by its parent bone.
                 VertexPositionNormalTexture[] verticlebuffer = new VertexPositionNormalTexture[Mesh.VertexBuffer.SizeInBytes / 
@@ -115,20 +115,20 @@ namespace Obmetra
                     //Change to Parent Space to take into account bone and scale
                     Verts[j] = Vector3.Transform(verticlebuffer[j].Position, BoneTransforms[Mesh.ParentBone.Index]);
                  //Calculate the bounding box for the points in the mesh
-                RGBoundingBox BoundingBox1 = new RGBoundingBox().CreateFromPoints(Verts);
+                RGBoundingBox meshBox = new RGBoundingBox().CreateFromPoints(Verts);
                 // Merge the new bounding box if this is not the first time through
-                if (i == 0) bounds = BoundingBox1;
-                else bounds = new RGBoundingBox().CreateMerged(bounds, BoundingBox1);
+                if (i == 0) bounds = meshBox;
+                else bounds = new RGBoundingBox().CreateMerged(bounds, meshBox);
             }
             return bounds;
         }
 
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere wholeModelBoundingSphere = new BoundingSphere();
-            for (int i = 0; i < Model1.Meshes.Count; i++)
+            for (int i = 0; i < model.Meshes.Count; i++)
             {       //Process Meshes One at a time into array
-                ModelMesh Mesh = Model1.Meshes[i];
+                ModelMesh Mesh = model.Meshes[i];
                 VertexPositionNormalTexture[] verticlebuffer = new VertexPositionNormalTexture[Mesh.VertexBuffer.SizeInBytes /
                                                                                                VertexPositionNormalTexture.SizeInBytes];
                 Mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(verticlebuffer);

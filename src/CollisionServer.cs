@@ -124,8 +124,7 @@ namespace Obmetra
 
             if (player.lives > 0)
             {
-                bool killme;
-                killme = false;
+                bool killme = false;
                 if (!player.invincible)
                 {
                     // The line test and both box tests are tried so that a hit is caught from
@@ -419,15 +418,15 @@ namespace Obmetra
                             }
                     }
                 if (!missile.amIGarbage)
-                    foreach (EMissile awesome in bossOne.eMissileArray)
+                    foreach (EMissile otherMissile in bossOne.eMissileArray)
                     {
                         // Skips comparing a missile with itself; both missiles are removed when
                         // two collide.
-                        if (!missile.Equals(awesome))
-                            if (awesome.entity.collision.LineIntersection(missile.entity.collision))
+                        if (!missile.Equals(otherMissile))
+                            if (otherMissile.entity.collision.LineIntersection(missile.entity.collision))
                             {
                                 missile.amIGarbage = true;
-                                awesome.amIGarbage = true;
+                                otherMissile.amIGarbage = true;
                                 soundList.Add("hitbox");
                                 CollisionView.collisionDetected = true;
                                 break;
@@ -512,13 +511,13 @@ namespace Obmetra
                 // Player missiles can also shoot down enemy missiles; the check against itself
                 // never matches, because the types differ.
                 if (!missile.amIGarbage)
-                    foreach (EMissile awesome in bossOne.eMissileArray)
+                    foreach (EMissile enemyMissile in bossOne.eMissileArray)
                     {
-                        if (!missile.Equals(awesome))
-                            if (awesome.entity.collision.LineIntersection(missile.entity.collision))
+                        if (!missile.Equals(enemyMissile))
+                            if (enemyMissile.entity.collision.LineIntersection(missile.entity.collision))
                             {
                                 missile.amIGarbage = true;
-                                awesome.amIGarbage = true;
+                                enemyMissile.amIGarbage = true;
                                 soundList.Add("hitbox");
                                 CollisionView.collisionDetected = true;
                                 break;

@@ -72,13 +72,13 @@ namespace Obmetra
       base.Update(gameTime);
     }
 
-    public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+    public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
     {
       RGBoundingBox res = new RGBoundingBox();
-      for (int index = 0; index < Model1.Meshes.Count; index++)
+      for (int index = 0; index < model.Meshes.Count; index++)
       {
 
-        ModelMesh mesh = Model1.Meshes[index];
+        ModelMesh mesh = model.Meshes[index];
 
         // Vertex count is buffer bytes divided by vertex size, e.g. 3200 bytes / 32 bytes = 100
         // vertices; assumes the buffer holds only this vertex format.
@@ -103,13 +103,13 @@ namespace Obmetra
       return res;
     }
 
-    public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+    public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
     {
       BoundingSphere res = new BoundingSphere();
-      for (int index = 0; index < Model1.Meshes.Count; index++)
+      for (int index = 0; index < model.Meshes.Count; index++)
       {
 
-        ModelMesh mesh = Model1.Meshes[index];
+        ModelMesh mesh = model.Meshes[index];
 
         VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
 
@@ -156,7 +156,7 @@ namespace Obmetra
           {
 
             // Each mesh uses its parent bone's absolute matrix as the world transform.
-            effect.World = transforms[mesh.ParentBone.Index]; ;
+            effect.World = transforms[mesh.ParentBone.Index]; 
             effect.View = Camera.ActiveCamera.View;
             effect.Projection = Camera.ActiveCamera.Projection;
           }

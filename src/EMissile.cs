@@ -80,13 +80,13 @@ namespace Obmetra
             base.Update(gameTime);
         }
         //gets the bounding box for the model
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
         {
             RGBoundingBox outBox = new RGBoundingBox();
 
-            for (int index = 0; index < Model1.Meshes.Count; index++)
+            for (int index = 0; index < model.Meshes.Count; index++)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 VertexPositionNormalTexture[] modelVertices = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(modelVertices);
 
@@ -107,13 +107,13 @@ namespace Obmetra
 
             return outBox;
         }
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere outSphere = new BoundingSphere();
 
-            for (int index = 0; index < Model1.Meshes.Count; index++)
+            for (int index = 0; index < model.Meshes.Count; index++)
             {
-                ModelMesh mesh = Model1.Meshes[index];
+                ModelMesh mesh = model.Meshes[index];
                 VertexPositionNormalTexture[] modelVertices = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData(modelVertices);
 
@@ -122,11 +122,11 @@ namespace Obmetra
                 {
                     worldSpaceVertices[i] = Vector3.Transform(modelVertices[i].Position, BoneTransforms[mesh.ParentBone.Index]);
                 }
-                BoundingSphere outOFHERE = BoundingSphere.CreateFromPoints(worldSpaceVertices);
+                BoundingSphere partSphere = BoundingSphere.CreateFromPoints(worldSpaceVertices);
                 if (index == 0)
-                    outSphere = outOFHERE;
+                    outSphere = partSphere;
                 else
-                    outSphere = BoundingSphere.CreateMerged(outSphere, outOFHERE);
+                    outSphere = BoundingSphere.CreateMerged(outSphere, partSphere);
             }
             return outSphere;
         }

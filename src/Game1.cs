@@ -948,13 +948,13 @@ namespace Obmetra
 						for(int i = boss.listList.Count -1; i >=0;i--)
 						{
 							
-							Texture2DList lCL = boss.listList[i];
+							Texture2DList wave = boss.listList[i];
 							
 							
 							// A wave is removed when textureNumber equals its texture count, and
 							// tList is indexed only in the other branch, so it is never read past
 							// its end.
-							if(lCL.textureNumber == lCL.tList.Count)
+							if(wave.textureNumber == wave.tList.Count)
 							{
 								boss.listList.RemoveAt(i);
 							}
@@ -972,72 +972,72 @@ namespace Obmetra
 								// gives 1.93) or width/1000 (1920 gives 1.92).
 								if(Window.ClientBounds.Height == 480)
 								{
-									if(lCL.color.Equals("r"))
+									if(wave.color.Equals("r"))
 									{
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(x,y),null,
-                                                 new Color(255,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
-                                                 ,((float)Window.ClientBounds.Width/(float)lCL.tList[lCL.textureNumber].Width + .1f),SpriteEffects.None,0);
+                                                 new Color(255,0,0,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
+                                                 ,((float)Window.ClientBounds.Width/(float)wave.tList[wave.textureNumber].Width + .1f),SpriteEffects.None,0);
 									}
-									else if(lCL.color.Equals("g"))
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+									else if(wave.color.Equals("g"))
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(x,y),null,
-                                                 new Color(0,255,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
-                                                 ,((float)Window.ClientBounds.Width/(float)lCL.tList[lCL.textureNumber].Width +.1f),SpriteEffects.None,0);
+                                                 new Color(0,255,0,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
+                                                 ,((float)Window.ClientBounds.Width/(float)wave.tList[wave.textureNumber].Width +.1f),SpriteEffects.None,0);
 									else
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(x,y),null,
-                                                 new Color(0,0,255,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
-                                                 ,((float)Window.ClientBounds.Width/(float)lCL.tList[lCL.textureNumber].Width +.1f),SpriteEffects.None,0);
+                                                 new Color(0,0,255,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
+                                                 ,((float)Window.ClientBounds.Width/(float)wave.tList[wave.textureNumber].Width +.1f),SpriteEffects.None,0);
 							
 								}
 								else if(Window.ClientBounds.Height == 720)
 								{
 
-									if(lCL.color.Equals("r"))
+									if(wave.color.Equals("r"))
 									{
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(255,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(255,0,0,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/700f + .1f),SpriteEffects.None,0);
 									}
-									else if(lCL.color.Equals("g"))
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+									else if(wave.color.Equals("g"))
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,255,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,255,0,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/700f + .1f),SpriteEffects.None,0);
 									else
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,0,255,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,0,255,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/700f + .1f),SpriteEffects.None,0);
 									
 								}
 								else if(Window.ClientBounds.Height == 1080)
 								{
 						        
-									if(lCL.color.Equals("r"))
+									if(wave.color.Equals("r"))
 									{
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(255,0,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(255,0,0,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/1000f),SpriteEffects.None,0);
 									}
-									else if(lCL.color.Equals("g"))
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+									else if(wave.color.Equals("g"))
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,255,0,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,255,0,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/1000f),SpriteEffects.None,0);
 									else
-										spriteBatch.Draw(lCL.tList[lCL.textureNumber],
+										spriteBatch.Draw(wave.tList[wave.textureNumber],
 										                 new Vector2(320,240),null,
-                                                 new Color(0,0,255,128),0f,new Vector2(lCL.tList[lCL.textureNumber].Width/2,lCL.tList[lCL.textureNumber].Height/2)
+                                                 new Color(0,0,255,128),0f,new Vector2(wave.tList[wave.textureNumber].Width/2,wave.tList[wave.textureNumber].Height/2)
                                                  ,(Window.ClientBounds.Width/1000f),SpriteEffects.None,0);
 									
 								}
 						        
 								// Called once for each wave drawn this frame.
-								lCL.countDown();
+								wave.countDown();
 							}
 							
 							

@@ -105,13 +105,13 @@ namespace Obmetra
             }
             base.Update(gameTime);
         }
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
         {
             RGBoundingBox _rgBoundingBox = new RGBoundingBox();
 
-            for (int i = 0; i < Model1.Meshes.Count; i++)
+            for (int i = 0; i < model.Meshes.Count; i++)
             {
-                ModelMesh mesh = Model1.Meshes[i];
+                ModelMesh mesh = model.Meshes[i];
                 // Vertex count comes from the buffer size, which assumes the mesh uses the
                 // VertexPositionNormalTexture layout.
                 VertexPositionNormalTexture[] meshPoints = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
@@ -134,12 +134,12 @@ namespace Obmetra
             }
             return _rgBoundingBox;
         }
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere sphere = new BoundingSphere();
-            for (int i = 0; i < Model1.Meshes.Count; i++)
+            for (int i = 0; i < model.Meshes.Count; i++)
             {
-                ModelMesh mesh = Model1.Meshes[i];
+                ModelMesh mesh = model.Meshes[i];
                 VertexPositionNormalTexture[] meshPoints = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(meshPoints);
 

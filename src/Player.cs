@@ -90,14 +90,14 @@ namespace Obmetra
 
             // The visible ship and its collision shape come from separate models, so the hit
             // volume does not depend on the render mesh.
-            ModelLoader LD = new ModelLoader("Content/Models/Player/");
-            player = LD.CreateEntity("Player", _content);
+            ModelLoader shipLoader = new ModelLoader("Content/Models/Player/");
+            player = shipLoader.CreateEntity("Player", _content);
 
-            ModelLoader C = new ModelLoader("Content/Models/PlayerCollisionModel/");
-            Entity m = C.CreateEntity("PlayerCollisionModel", _content);
+            ModelLoader collisionLoader = new ModelLoader("Content/Models/PlayerCollisionModel/");
+            Entity collisionModel = collisionLoader.CreateEntity("PlayerCollisionModel", _content);
             // Only the first container of the collision model is used. The break leaves after one
             // pass.
-            foreach (ModelContainer item in m.modelContainerArray)
+            foreach (ModelContainer item in collisionModel.modelContainerArray)
             {
                 player.collision = GetBoundingBox(ref item.boneTransforms, item.model);
                 player.sphereCollision = GetBoundingSphere(ref item.boneTransforms, item.model);
@@ -460,12 +460,12 @@ namespace Obmetra
         /// derived from the buffer byte size, which assumes every vertex uses the
         /// VertexPositionNormalTexture layout.
         /// </summary>
-        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model Model1)
+        public RGBoundingBox GetBoundingBox(ref Matrix[] BoneTransforms, Model model)
         {
             RGBoundingBox l_box = new RGBoundingBox();
-            for (int j = 0; j < Model1.Meshes.Count; j++)
+            for (int j = 0; j < model.Meshes.Count; j++)
             {
-                ModelMesh mesh = Model1.Meshes[j];
+                ModelMesh mesh = model.Meshes[j];
                 VertexPositionNormalTexture[] vertexBufferData =
                     new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
 
@@ -494,12 +494,12 @@ namespace Obmetra
         /// Same as GetBoundingBox, but it returns a sphere. A model with no meshes returns the
         /// default sphere.
         /// </summary>
-        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model Model1)
+        public BoundingSphere GetBoundingSphere(ref Matrix[] BoneTransforms, Model model)
         {
             BoundingSphere l_sphere = new BoundingSphere();
-            for (int j = 0; j < Model1.Meshes.Count; j++)
+            for (int j = 0; j < model.Meshes.Count; j++)
             {
-                ModelMesh mesh = Model1.Meshes[j];
+                ModelMesh mesh = model.Meshes[j];
                 VertexPositionNormalTexture[] vertexBufferData =
                     new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
 
@@ -576,13 +576,13 @@ namespace Obmetra
                     // The model's root transform is swapped for this state's transform only while
                     // absolute bone transforms are computed, then put back. This keeps the shared
                     // model unchanged for other users.
-                    Matrix forksTransform = model.Root.Transform;
+                    Matrix savedRootTransform = model.Root.Transform;
 
                     model.Root.Transform = player.getModelContainer(playerState).newTransforms;
 
                     model.CopyAbsoluteBoneTransformsTo(transforms);
 
-                    model.Root.Transform = forksTransform;
+                    model.Root.Transform = savedRootTransform;
 
 
                     foreach (ModelMesh mesh in model.Meshes)
@@ -861,39 +861,39 @@ namespace Obmetra
         /// </summary>
         private void drawScore(int number)
         {
-            string kick = "" + number;
+            string num = "" + number;
 
             // Number of leading zeros still to draw. The loop spends these first, then reads the
-            // score string from index o.
-            int plusZero = 7 - kick.Length;
-            int o = 0;
-            // y is the horizontal world X of the current digit, starting at -26.5. tall is the
+            // score string from index match.
+            int plusZero = 7 - num.Length;
+            int match = 0;
+            // px is the world X of the current digit, starting at -26.5. py is the
             // fixed world Y of the score row.
-            float y = -26.5f;
-            float tall = 15f;
+            float px = -26.5f;
+            float py = 15f;
 
             for (int i = 0; i < 7; i++)
             {
                 if (plusZero > 0)
                 {
                     bh = zero;
-                    float x = ((y + xbounds) / (xbounds * 2)) * base.Game.Window.ClientBounds.Width;
-                    float z = base.Game.Window.ClientBounds.Height - ((tall + ybounds) / (ybounds * 2)) * base.Game.Window.ClientBounds.Height;
+                    float x = ((px + xbounds) / (xbounds * 2)) * base.Game.Window.ClientBounds.Width;
+                    float y = base.Game.Window.ClientBounds.Height - ((py + ybounds) / (ybounds * 2)) * base.Game.Window.ClientBounds.Height;
 
                     if (base.Game.Window.ClientBounds.Height == 480)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x, z), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
-                        y += 2f;
+                        spriteBatch.Draw(bh, new Vector2(x, y), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
+                        px += 2f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 720)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 38, z - 40), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
-                        y += 1f;
+                        spriteBatch.Draw(bh, new Vector2(x - 38, y - 40), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
+                        px += 1f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 1080)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 70, z - 100), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
-                        y += 0.5f;
+                        spriteBatch.Draw(bh, new Vector2(x - 70, y - 100), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
+                        px += 0.5f;
                     }
                     // Each padding zero uses up one of the seven slots, so the real digits fill
                     // the remaining slots in order.
@@ -901,39 +901,39 @@ namespace Obmetra
                 }
                 else
                 {
-                    if (kick.Substring(o, 1).Equals("1"))
+                    if (num.Substring(match, 1).Equals("1"))
                     {
                         bh = one;
                     }
-                    else if (kick.Substring(o, 1).Equals("2"))
+                    else if (num.Substring(match, 1).Equals("2"))
                     {
                         bh = two;
                     }
-                    else if (kick.Substring(o, 1).Equals("3"))
+                    else if (num.Substring(match, 1).Equals("3"))
                     {
                         bh = three;
                     }
-                    else if (kick.Substring(o, 1).Equals("4"))
+                    else if (num.Substring(match, 1).Equals("4"))
                     {
                         bh = four;
                     }
-                    else if (kick.Substring(o, 1).Equals("5"))
+                    else if (num.Substring(match, 1).Equals("5"))
                     {
                         bh = five;
                     }
-                    else if (kick.Substring(o, 1).Equals("6"))
+                    else if (num.Substring(match, 1).Equals("6"))
                     {
                         bh = six;
                     }
-                    else if (kick.Substring(o, 1).Equals("7"))
+                    else if (num.Substring(match, 1).Equals("7"))
                     {
                         bh = seven;
                     }
-                    else if (kick.Substring(o, 1).Equals("8"))
+                    else if (num.Substring(match, 1).Equals("8"))
                     {
                         bh = eight;
                     }
-                    else if (kick.Substring(o, 1).Equals("9"))
+                    else if (num.Substring(match, 1).Equals("9"))
                     {
                         bh = nine;
                     }
@@ -942,25 +942,25 @@ namespace Obmetra
                         bh = zero;
                     }
 
-                    float x = ((y + xbounds) / (xbounds * 2)) * base.Game.Window.ClientBounds.Width;
-                    float z = base.Game.Window.ClientBounds.Height - ((tall + ybounds) / (ybounds * 2)) * base.Game.Window.ClientBounds.Height;
+                    float x = ((px + xbounds) / (xbounds * 2)) * base.Game.Window.ClientBounds.Width;
+                    float y = base.Game.Window.ClientBounds.Height - ((py + ybounds) / (ybounds * 2)) * base.Game.Window.ClientBounds.Height;
 
                     if (base.Game.Window.ClientBounds.Height == 480)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x, z), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
-                        y += 2f;
+                        spriteBatch.Draw(bh, new Vector2(x, y), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1024F, SpriteEffects.None, 0);
+                        px += 2f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 720)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 38, z - 40), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
-                        y += 1f;
+                        spriteBatch.Draw(bh, new Vector2(x - 38, y - 40), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 1900F, SpriteEffects.None, 0);
+                        px += 1f;
                     }
                     else if (base.Game.Window.ClientBounds.Height == 1080)
                     {
-                        spriteBatch.Draw(bh, new Vector2(x - 70, z - 100), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
-                        y += 0.5f;
+                        spriteBatch.Draw(bh, new Vector2(x - 70, y - 100), null, new Color(255, 255, 255, 128), 0, new Vector2(bh.Width / 2, bh.Height / 2), base.Game.Window.ClientBounds.Width / 2600F, SpriteEffects.None, 0);
+                        px += 0.5f;
                     }
-                    o++;
+                    match++;
                 }
             }
         }

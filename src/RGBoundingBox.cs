@@ -316,11 +316,11 @@ namespace Obmetra
 
             foreach (Vector3 f in GetCorners())
             {
-                Vector3 b2 = new Vector3(f.X - position.X, f.Y - position.Y, f.Z);
+                Vector3 relative = new Vector3(f.X - position.X, f.Y - position.Y, f.Z);
 
-                float x = (float)(b2.X * Math.Cos(MathHelper.ToRadians(z)) - b2.Y * Math.Sin(MathHelper.ToRadians(z)));
+                float x = (float)(relative.X * Math.Cos(MathHelper.ToRadians(z)) - relative.Y * Math.Sin(MathHelper.ToRadians(z)));
 
-                float y = (float)(b2.X * Math.Sin(MathHelper.ToRadians(z)) + b2.Y * Math.Cos(MathHelper.ToRadians(z)));
+                float y = (float)(relative.X * Math.Sin(MathHelper.ToRadians(z)) + relative.Y * Math.Cos(MathHelper.ToRadians(z)));
 
                 v.Add(new Vector3(x + position.X, y + position.Y, f.Z));
             }
@@ -402,11 +402,11 @@ namespace Obmetra
 
             foreach (Vector3 f in GetOCorners())
             {
-                Vector3 b2 = new Vector3(f.X - position.X, f.Y - position.Y, f.Z);
+                Vector3 relative = new Vector3(f.X - position.X, f.Y - position.Y, f.Z);
 
-                float x = (float)(b2.X * Math.Cos(MathHelper.ToRadians(z)) - b2.Y * Math.Sin(MathHelper.ToRadians(z)));
+                float x = (float)(relative.X * Math.Cos(MathHelper.ToRadians(z)) - relative.Y * Math.Sin(MathHelper.ToRadians(z)));
 
-                float y = (float)(b2.X * Math.Sin(MathHelper.ToRadians(z)) + b2.Y * Math.Cos(MathHelper.ToRadians(z)));
+                float y = (float)(relative.X * Math.Sin(MathHelper.ToRadians(z)) + relative.Y * Math.Cos(MathHelper.ToRadians(z)));
 
                 v.Add(new Vector3(x + position.X, y + position.Y, f.Z));
             }
