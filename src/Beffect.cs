@@ -87,15 +87,14 @@ public class Beffect : DrawableGameComponent{
                     Vector3.Transform(meshVertices[j].Position, BoneTransforms[mesh.ParentBone.Index]);
 
 
-           RGBoundingBox temB;
-			temB = new RGBoundingBox().CreateFromPoints(transformedVertices);
+           RGBoundingBox partBox = new RGBoundingBox().CreateFromPoints(transformedVertices);
             // The first mesh seeds the result instead of merging with the empty default, which
             // would otherwise pull the bounds toward the origin. With no meshes the default is
             // returned.
             if (i == 0)
-                B = temB;
+                B = partBox;
             else
-                B = new RGBoundingBox().CreateMerged(B, temB);
+                B = new RGBoundingBox().CreateMerged(B, partBox);
 		}
 		return B;
 	}
@@ -123,12 +122,11 @@ public class Beffect : DrawableGameComponent{
                     Vector3.Transform(meshVertices[j].Position, BoneTransforms[mesh.ParentBone.Index]);
 
 
-           BoundingSphere temB;
-			temB = BoundingSphere.CreateFromPoints(transformedVertices);
+           BoundingSphere partSphere = BoundingSphere.CreateFromPoints(transformedVertices);
             if (i == 0)
-                B = temB;
+                B = partSphere;
             else
-                B = BoundingSphere.CreateMerged(B, temB);
+                B = BoundingSphere.CreateMerged(B, partSphere);
 		}
 		return B;
 	}

@@ -1486,7 +1486,7 @@ namespace Obmetra
             for (int index = 0; index < model.Meshes.Count; ++index)
             {
                 ModelMesh mesh = model.Meshes[index];
-                VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[(int)mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
+                VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(vertexData);
                 Vector3[] positions = new Vector3[vertexData.Length];
                 for (int vertexIndex = 0; vertexIndex < positions.Length; ++vertexIndex)
@@ -1511,7 +1511,7 @@ namespace Obmetra
             for (int index = 0; index < model.Meshes.Count; ++index)
             {
                 ModelMesh mesh = model.Meshes[index];
-                VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[(int)mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
+                VertexPositionNormalTexture[] vertexData = new VertexPositionNormalTexture[mesh.VertexBuffer.SizeInBytes / VertexPositionNormalTexture.SizeInBytes];
                 mesh.VertexBuffer.GetData<VertexPositionNormalTexture>(vertexData);
                 Vector3[] positions = new Vector3[vertexData.Length];
                 for (int vertexIndex = 0; vertexIndex < positions.Length; ++vertexIndex)
@@ -1540,7 +1540,7 @@ namespace Obmetra
                 {
                     // The dead model is stored under "dead". Live models are stored under State
                     // plus the colour code, for example "lookingr" or "stillb".
-                    Model model = (Model)entity.getModelContainer(State).model;
+                    Model model = entity.getModelContainer(State).model;
                     Matrix[] boneTransforms = entity.getModelContainer(State).boneTransforms;
                     // The root transform is swapped only to compute absolute bone transforms, then
                     // put back, so the shared Model keeps its own root.
@@ -1563,7 +1563,7 @@ namespace Obmetra
                 }
                 else
                 {
-                    Model model = (Model)entity.getModelContainer(State + color).model;
+                    Model model = entity.getModelContainer(State + color).model;
                     Matrix[] boneTransforms = entity.getModelContainer(State + color).boneTransforms;
                     Matrix transform = model.Root.Transform;
                     model.Root.Transform = entity.getModelContainer(State + color).newTransforms;
@@ -1597,15 +1597,15 @@ namespace Obmetra
                         // The bar is 3 pixels tall and its width is a fraction of one eighth of
                         // the texture. The division is integer first, so with a texture 400 wide
                         // the bar is 50 pixels at full hp and 25 at hp 150.
-                        spriteBatch.Draw(bh, new Vector2(xSpot, ySpot), new Rectangle(0, 0, (int)((float)(bh.Width / 8) * (hp / maxHP)), 3), Color.LightGray);
+                        spriteBatch.Draw(bh, new Vector2(xSpot, ySpot), new Rectangle(0, 0, (int)((bh.Width / 8) * (hp / maxHP)), 3), Color.LightGray);
                     }
                     else if (Game.Window.ClientBounds.Height == 720)
                     {
-                        spriteBatch.Draw(bh, new Vector2(xSpot / 2, ySpot / 1.5f), new Rectangle(0, 0, (int)((float)(bh.Width / 8) * (hp / maxHP)), 3), Color.LightGray);
+                        spriteBatch.Draw(bh, new Vector2(xSpot / 2, ySpot / 1.5f), new Rectangle(0, 0, (int)((bh.Width / 8) * (hp / maxHP)), 3), Color.LightGray);
                     }
                     else if (Game.Window.ClientBounds.Height == 1080)
                     {
-                        spriteBatch.Draw(bh, new Vector2(xSpot / 3, ySpot / 2.25f), new Rectangle(0, 0, (int)((float)(bh.Width / 8) * (hp / maxHP)), 3), Color.LightGray);
+                        spriteBatch.Draw(bh, new Vector2(xSpot / 3, ySpot / 2.25f), new Rectangle(0, 0, (int)((bh.Width / 8) * (hp / maxHP)), 3), Color.LightGray);
                     }
                 }
                 #endregion

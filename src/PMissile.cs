@@ -61,8 +61,7 @@ namespace Obmetra
             if(!Guide.IsVisible)
             {
                 Triangle tri = new Triangle(new Coordinate(0, 0), new Coordinate(0, -6), new Coordinate(entity.position.X, entity.position.Y));
-                float angle;
-                angle = tri.getAngleA();
+                float angle = tri.getAngleA();
                 // The angle can be NaN in degenerate cases, for example when the missile sits on
                 // the reference line. It then keeps its last xMove/yMove.
                 if (!float.IsNaN(angle))

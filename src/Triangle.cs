@@ -36,20 +36,17 @@ namespace Obmetra
         //gets the length of the side
         public float getSideA()
         {
-            float s = b.distanceTo(c);
-            return s;
+            return b.distanceTo(c);
         }
 
         public float getSideB()
         {
-            float s = a.distanceTo(c);
-            return s;
+            return a.distanceTo(c);
         }
 
         public float getSideC()
         {
-            float s = a.distanceTo(b);
-            return s;
+            return a.distanceTo(b);
         }
 
         //gets the angles of the corners
@@ -165,7 +162,7 @@ namespace Obmetra
 
         public float getArea()
         {
-            return (float)Math.Abs(getSignedArea());
+            return Math.Abs(getSignedArea());
         }
         //mathermatical orientation    
         //1 = counterclockwise
