@@ -44,7 +44,7 @@ namespace Obmetra
         public float ybounds = 23f;
         public float speed = 0.1f;
         #endregion
-        #region Matrixs
+        #region Matrices
         public Matrix SpriteScale;
         #endregion
         #region Blue
@@ -88,7 +88,7 @@ namespace Obmetra
         private bool reverse = false;
         public int maxLevel = 17;
 
-        #region Coordinate Negation
+        #region Drawing and Turning
 
         #region Graphics Device Manager
         public GraphicsDeviceManager graphics;

@@ -31,7 +31,7 @@ namespace Obmetra
     
     #endregion
 
-    #region Paris
+    #region Transform
 
     Matrix _forksTransform;
 

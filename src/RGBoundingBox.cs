@@ -4,12 +4,10 @@ using Microsoft.Xna.Framework;
 
 using System;
 
-/*  ┌───────┐
-ymin│A♦ ★ B♦│ y1
-    │         │
-    │   C♦ ★D♦│ y2
-    └───────┘
-   x1   x2  xmax
+/*  x1      x2
+    A───────B  y1
+    │       │
+    C───────D  y2
  */
 namespace Obmetra
 {
