@@ -156,7 +156,7 @@ namespace Obmetra
           {
 
             // Each mesh uses its parent bone's absolute matrix as the world transform.
-            effect.World = transforms[mesh.ParentBone.Index]; 
+            effect.World = transforms[mesh.ParentBone.Index];
             effect.View = Camera.ActiveCamera.View;
             effect.Projection = Camera.ActiveCamera.Projection;
           }
